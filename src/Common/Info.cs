@@ -1,0 +1,38 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class Info : MonoBehaviour {
+
+    // Use this for initialization
+    void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+        if (transform.childCount > 0)
+        {
+            if (transform.GetChild(0).gameObject.GetComponent<Text>().text.Length < 5)
+            {
+                lasttime = 0.5f;
+            }
+            else if(transform.GetChild(0).gameObject.GetComponent<Text>().text.Length>=5 && transform.GetChild(0).gameObject.GetComponent<Text>().text.Length <10)
+            {
+                lasttime = 0.7f;
+            }
+            else
+            {
+                lasttime = 0.9f;
+            }
+        }
+
+        if (gameObject.activeInHierarchy)
+        {
+            times += Time.deltaTime;
+
+            if (times > lasttime)
+            {
+                UnityEngine.Object.Destroy(gameObject);
+            }
+        }
+	}
+}

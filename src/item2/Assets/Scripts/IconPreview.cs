@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public partial class IconPreview : MonoBehaviour {
+    private void Awake()
+    {
+        for (int i = 0; i < icons.Length; i++)
+        {
+            icon = new GameObject("icon" + i);
+            icon.transform.SetParent(this.gameObject.transform);
+            icon.AddComponent<RectTransform>();
+            icon.AddComponent<UnityEngine.UI.Image>();
+            icon.GetComponent<UnityEngine.UI.Image>().sprite =icons[i];
+        }
+    }
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}
