@@ -5,6 +5,8 @@ using UnityEngine.EventSystems;
 
 public partial class Wonderland : MonoBehaviour
 {
+    public static Wonderland Instance;
+    public GameObject PanelWonderland;
     #region 单例
     void Awake()
     {

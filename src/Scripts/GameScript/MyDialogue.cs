@@ -16,7 +16,7 @@ public class MyDialogue : MonoBehaviour
     public Button RewardItem;
     public Button RewardFeeling;
     public Button RewardFame;
-    public Character m_player;
+    public Fungus.Character m_player;
     public Flowchart m_flowchart;
     int shit;
 

@@ -1,6 +1,8 @@
 using UnityEngine;
 
 public partial class IconPreview : MonoBehaviour {
+    public Sprite[] icons;
+    GameObject icon;
     private void Awake()
     {
         for (int i = 0; i < icons.Length; i++)

@@ -1,0 +1,56 @@
+// 替身（stand-in）：这不是 Unity 的 UI 库，只是它的一个小替身：控件只保存游戏脚本读写的值，不画任何东西。
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Graphic : Behaviour
+    {
+        public Color color = Color.white;
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+        public bool resizeTextForBestFit;
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+    }
+
+    public class Button : Behaviour
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public UnityEvent onClick = new UnityEvent();
+
+        internal override Component CloneFor(GameObject owner)
+        {
+            var b = (Button)base.CloneFor(owner);
+            b.onClick = onClick.Copy();
+            return b;
+        }
+    }
+
+    public class Slider : Behaviour
+    {
+        public float value;
+        public float maxValue = 1;
+    }
+
+    public class InputField : Behaviour
+    {
+        public string text = "";
+    }
+
+    public class Dropdown : Behaviour
+    {
+        public int value;
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    // 游戏只写了 using UnityEngine.EventSystems;（没有调用成员）：这个空类让命名空间存在
+    public class EventSystem : Behaviour { }
+}
