@@ -134,7 +134,7 @@ namespace UnityEngine
         public static int GetInt(string key) { return Prefs.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetInt32() : 0; }
         public static string GetString(string key) { return Prefs.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : ""; }
         public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Prefs.Remove(key)) Put(key, 0); Prefs.Remove(key); Save(); }
+        public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
         public static void DeleteAll() { Prefs.Clear(); Save(); }
         public static void Save()
         {
@@ -153,7 +153,7 @@ namespace UnityEngine
             var chain = new List<Type>();
             for (; t != null && t != typeof(object); t = t.BaseType) chain.Insert(0, t);
             return chain.SelectMany(c => c.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized);
+                .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)));
         }
 
         public static string ToJson(object obj) { return ToNode(obj, obj.GetType()).ToJsonString(options); }

@@ -426,6 +426,12 @@ public class Cards : MonoBehaviour
                 if (ss == PlayerPrefs.GetString("savename" + i))
                 {
                     InfoShow("已覆盖存档！");
+                    PlayerPrefs.DeleteKey("savename" + i);
+                    PlayerPrefs.DeleteKey("saveyear" + i);
+                    PlayerPrefs.DeleteKey("savemonth" + i);
+                    PlayerPrefs.DeleteKey("saveday" + i);
+                    PlayerPrefs.DeleteKey("savehour" + i);
+                    PlayerPrefs.DeleteKey("saveminute" + i);
                     File.Delete(Application.persistentDataPath + "/Npc" + i + ".json");
                     File.Delete(Application.persistentDataPath + "/Character" + i + ".json");
                     File.Delete(Application.persistentDataPath + "/Item" + i + ".json");
@@ -525,6 +531,8 @@ public class Cards : MonoBehaviour
         PlayerPrefs.SetInt("saveday" + PlayerPrefs.GetInt("savetimes"), DateTime.Now.Day);
         PlayerPrefs.SetInt("savehour" + PlayerPrefs.GetInt("savetimes"), DateTime.Now.Hour);
         PlayerPrefs.SetInt("saveminute" + PlayerPrefs.GetInt("savetimes"), DateTime.Now.Minute);
+        PlayerPrefs.SetString(ss + "name", MyName);
+        PlayerPrefs.SetInt(ss + "money", MyMoney);
     }
 
     /// <summary>
