@@ -28,11 +28,12 @@ public class GameHost
 
     readonly Dictionary<GameObject, string> labels = new Dictionary<GameObject, string>();
     readonly Dictionary<Text, string> seen = new Dictionary<Text, string>();
-    public bool Quit { get { return Application.isQuitting; } }
+    public bool Quit { get; private set; }
 
     public GameHost()
     {
         Frames.sceneBuilder = Build;
+        Application.quitting += () => Quit = true;
     }
 
     /// <summary>像 Unity 启动游戏那样载入 StartGame 场景</summary>
@@ -208,7 +209,10 @@ public class GameHost
             f.SetValue(c, Convert.ChangeType(value, f.FieldType, CultureInfo.InvariantCulture));
             return;
         }
-        throw new ArgumentException("no member " + member + " on " + g.name);
+        // 场景里这里本来就有的控件：玩家在 InputField 里打字，在 Dropdown 里选
+        if (member == "text") g.GetComponent<InputField>().text = value;
+        else if (member == "value") g.GetComponent<Dropdown>().value = int.Parse(value);
+        else throw new ArgumentException("no member " + member + " on " + g.name);
     }
 
     /// <summary>跑 n 帧，返回变了的 Text 和 Fungus 消息</summary>

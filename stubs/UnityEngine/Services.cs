@@ -95,8 +95,8 @@ namespace UnityEngine
             ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CampusRPG");
         public static string streamingAssetsPath { get; set; } = Environment.GetEnvironmentVariable("GAME_STREAMING_ASSETS")
             ?? Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-        public static bool isQuitting { get; private set; }
-        public static void Quit() { isQuitting = true; }
+        public static event Action quitting;
+        public static void Quit() { quitting?.Invoke(); }
     }
 
     /// <summary>键值存在 persistentDataPath 下的 PlayerPrefs.json 里，每次改动都写盘</summary>
