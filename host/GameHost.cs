@@ -157,10 +157,14 @@ public class GameHost
         Component c = Frames.objects.Where(g => g != null)
             .SelectMany(g => g.GetComponents<Component>()).FirstOrDefault(x => x.GetType().Name == component);
         if (c == null) throw new ArgumentException("no component " + component + " in scene " + SceneManager.current);
-        int n = arg == null ? 0 : 1;
-        MethodInfo m = c.GetType().GetMethods(All).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == n)
-            ?? throw new ArgumentException("no method " + component + "." + method + " with " + n + " argument(s)");
-        object[] args = n == 0 ? null : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+        // 参数以空格分开；只有一个参数的方法拿到整行
+        string[] given = arg == null ? new string[0] : arg.Split(' ');
+        var methods = c.GetType().GetMethods(All).Where(x => x.Name == method).ToList();
+        MethodInfo m = methods.FirstOrDefault(x => x.GetParameters().Length == given.Length)
+            ?? methods.FirstOrDefault(x => x.GetParameters().Length == 1 && arg != null)
+            ?? throw new ArgumentException("no method " + component + "." + method + " with " + given.Length + " argument(s)");
+        if (m.GetParameters().Length == 1) given = new[] { arg };
+        object[] args = m.GetParameters().Select((p, i) => Convert.ChangeType(given[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
         object r = m.Invoke(c, args);
         if (r is IEnumerator e) ((MonoBehaviour)c).StartCoroutine(e);
     }
