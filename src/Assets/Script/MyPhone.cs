@@ -140,10 +140,10 @@ public class MyPhone : MonoBehaviour
     }
     public void SearchConfim()
     {
-        if (Cards.Instance.m_item[ShowUI.Instance.WhatItem(JD.transform.GetChild(10).GetChild(0).GetComponent<Text>().text)].m_price <= Cards.Instance.MyMoney)
+        if (Cards.Instance.m_item[ShowUI.Instance.WhatItem(JD.transform.GetChild(1).GetComponent<InputField>().text)].m_price <= Cards.Instance.MyMoney)
         {
-            Cards.Instance.MyMoney -= Cards.Instance.m_item[ShowUI.Instance.WhatItem(JD.transform.GetChild(10).GetChild(0).GetComponent<Text>().text)].m_price;
-            Cards.Instance.m_item[ShowUI.Instance.WhatItem(JD.transform.GetChild(10).GetChild(0).GetComponent<Text>().text)].m_num++;
+            Cards.Instance.MyMoney -= Cards.Instance.m_item[ShowUI.Instance.WhatItem(JD.transform.GetChild(1).GetComponent<InputField>().text)].m_price;
+            Cards.Instance.m_item[ShowUI.Instance.WhatItem(JD.transform.GetChild(1).GetComponent<InputField>().text)].m_num++;
             Cards.Instance.InfoShow("购买成功！");
         }
         else

@@ -1180,7 +1180,7 @@ public class WhatAction : MonoBehaviour {
         if (MapKind == 1)
         {
             int num = 0;
-            switch (Cards.Instance.m_character[WHO].GetRarity)
+            switch (Cards.Instance.m_character[int.Parse(ItemName)].GetRarity)
             {
                 case "white":
                     num = 10;
@@ -1716,6 +1716,7 @@ public class WhatAction : MonoBehaviour {
         Battle.Instance.y_defense = Cards.Instance.m_npc[index].de;
         Battle.Instance.y_speed = Cards.Instance.m_npc[index].sp;
         Battle.Instance.ylevel = Cards.Instance.m_npc[index].m_level;
+        Battle.Instance.yskill.Clear();
         if (Cards.Instance.m_npc[index].skill1 != string.Empty)
         {
             Battle.Instance.yskill.Add(Cards.Instance.m_npc[index].skill1);
@@ -1832,6 +1833,7 @@ public class WhatAction : MonoBehaviour {
                 }
             }
             Cards.Instance.InfoShow("<color=" + Cards.Instance.m_item[int.Parse(ItemName)].m_rarity + ">" + Cards.Instance.m_item[int.Parse(ItemName)].m_name + "</color>鉴定成功！");
+            ShowUI.Instance.CreateItem(ShowUI.Instance.presentpanel);
         }
         else
         {

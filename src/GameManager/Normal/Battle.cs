@@ -1570,6 +1570,7 @@ public class Battle : MonoBehaviour
             {
                 if (skills.Count > 0)
                 {
+                    Skill(Cards.Instance.m_skill[skills[Random.Range(0, skills.Count)]].m_name, "你");
                 }
                 else
                 {
@@ -1587,6 +1588,7 @@ public class Battle : MonoBehaviour
                 {
                     if (skills.Count > 0)
                     {
+                        Skill(Cards.Instance.m_skill[skills[Random.Range(0, skills.Count)]].m_name, "你");
                     }
                     else
                     {
