@@ -24,7 +24,7 @@ public class GameHost
         { "CP", 6 }, { "Equip", 5 }, { "Weapon", 2 }, { "PanelPet", 3 }, { "Stats", 15 }, { "EquipPic", 6 }, { "cardsimage", 6 }
     };
     // 场景里一开始就显示的对象；其余面板一开始隐藏
-    static readonly HashSet<string> shown = new HashSet<string> { "NormalScene", "MapContent", "Message", "Profile" };
+    static readonly HashSet<string> shown = new HashSet<string> { "NormalScene", "MapContent", "Message", "Profile", "CardBack" };
 
     readonly Dictionary<GameObject, string> labels = new Dictionary<GameObject, string>();
     readonly Dictionary<Text, string> seen = new Dictionary<Text, string>();
@@ -110,7 +110,7 @@ public class GameHost
 
     object Make(Type t, string name, string label)
     {
-        if (t == typeof(Sprite)) return new Sprite { name = name };
+        if (t == typeof(Sprite)) return new Sprite { name = label.Substring(label.IndexOf('.') + 1) };
         var g = new GameObject(name);
         labels[g] = label;
         if (t == typeof(GameObject))
@@ -131,7 +131,7 @@ public class GameHost
             switch (w[0])
             {
                 case "call": Call(w[1], w[2], w.Length > 3 ? w[3] : null); break;
-                case "click": Find(w[1]).GetComponent<Button>().onClick.Invoke(); break;
+                case "click": Find(w[1], false).GetComponent<Button>().onClick.Invoke(); break;
                 case "set": Set(Find(w[1]), w[2], w.Length > 3 ? w[3] : ""); break;
                 case "vars":
                     var v = Get<MyDialogue>().m_flowchart.Variables;
@@ -170,7 +170,7 @@ public class GameHost
     }
 
     /// <summary>路径：Component.field（或 field[i]）后接 /i 子对象，或根路径 Canvas/Cheat</summary>
-    public GameObject Find(string path)
+    public GameObject Find(string path, bool create = true)
     {
         string[] parts = path.Split('/');
         Transform t;
@@ -190,7 +190,11 @@ public class GameHost
             if (index >= 0) v = ((Array)v).GetValue(index);
             t = v is GameObject g2 ? g2.transform : ((Component)v).transform;
             for (int i = 1; i < parts.Length; i++)
-                t = int.TryParse(parts[i], out int k) ? t.GetChild(k) : t.Find(parts[i]);
+            {
+                // 点击只点游戏建好的按钮；set 可以摆出场景本来就有的对象（如地图上的地点）
+                if (int.TryParse(parts[i], out int k) && (create || k < t.childCount)) t = t.GetChild(k);
+                else t = t.Find(parts[i]) ?? throw new ArgumentException("nothing at " + path);
+            }
             return t.gameObject;
         }
         return GameObject.Find(path);

@@ -94,6 +94,7 @@ public class MyPhone : MonoBehaviour
         {
             GameManager.Instance.AddTime((int)diditime);
         }
+        GameManager.Instance.whatscene = string.Empty;
         GameManager.Instance.SwitchScenes(didiscene);
     }
     public void PurchaseConfim(string name)
