@@ -64,6 +64,8 @@ public class GameHost
             flowchart.Variables.Add(new Variable());
             flowchart.Variables.Add(new Variable());
             var gm = Get<GameManager>();
+            // 技能、装备、武器、宠物面板在角色面板里（GameManager.Update 只看角色面板）
+            foreach (var panel in new[] { gm.PanelSkill, gm.PanelEquipment, gm.PanelWeapon, gm.PanelPet }) panel.transform.SetParent(gm.PanelCharacter.transform);
             Fill(gm.ProgressBar.AddComponent<ProcessBar>(), "ProcessBar");
             gm.ProgressBar.GetComponent<ProcessBar>().speed = 0.3f;
             // 作弊面板就是场景里的 Canvas/Cheat
