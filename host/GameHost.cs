@@ -64,8 +64,9 @@ public class GameHost
             flowchart.Variables.Add(new Variable());
             flowchart.Variables.Add(new Variable());
             var gm = Get<GameManager>();
-            // 技能、装备、武器、宠物面板在角色面板里（GameManager.Update 只看角色面板）
+            // 技能、装备、武器、宠物面板在角色面板里，宝物面板在背包里（GameManager.Update 只看这两个面板）
             foreach (var panel in new[] { gm.PanelSkill, gm.PanelEquipment, gm.PanelWeapon, gm.PanelPet }) panel.transform.SetParent(gm.PanelCharacter.transform);
+            Get<ShowUI>().PanelTreasure.transform.SetParent(gm.PanelInventory.transform);
             Fill(gm.ProgressBar.AddComponent<ProcessBar>(), "ProcessBar");
             gm.ProgressBar.GetComponent<ProcessBar>().speed = 0.3f;
             // 作弊面板就是场景里的 Canvas/Cheat
@@ -214,9 +215,12 @@ public class GameHost
         if (member == "active") { g.SetActive(bool.Parse(value)); return; }
         foreach (var c in g.GetComponents<Component>())
         {
+            if (c is Transform) continue;
             FieldInfo f = c.GetType().GetField(member, All);
-            if (f == null || c is Transform) continue;
-            f.SetValue(c, Convert.ChangeType(value, f.FieldType, CultureInfo.InvariantCulture));
+            PropertyInfo p = c.GetType().GetProperty(member);
+            if (f != null) f.SetValue(c, Convert.ChangeType(value, f.FieldType, CultureInfo.InvariantCulture));
+            else if (p != null) p.SetValue(c, Convert.ChangeType(value, p.PropertyType, CultureInfo.InvariantCulture));
+            else continue;
             return;
         }
         // 场景里这里本来就有的控件：玩家在 InputField 里打字，在 Dropdown 里选

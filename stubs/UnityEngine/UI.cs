@@ -34,8 +34,10 @@ namespace UnityEngine.UI
 
     public class Slider : Behaviour
     {
-        public float value;
+        float _value;
         public float maxValue = 1;
+        /// <summary>和 Unity 一样夹在 0 和 maxValue 之间</summary>
+        public float value { get { return _value; } set { _value = value < 0 ? 0 : value > maxValue ? maxValue : value; } }
     }
 
     public class InputField : Behaviour

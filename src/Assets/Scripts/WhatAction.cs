@@ -525,7 +525,7 @@ public class WhatAction : MonoBehaviour {
     {
         yield return new WaitForSeconds(b);
         string pet = string.Empty;
-        switch (Cards.Instance.m_item[int.Parse(ItemName)].GetName)
+        switch (a)
         {
             case "田园猫（初级）":
                 pet = "田园猫";
