@@ -34,9 +34,9 @@ public class CardTests
         for (int draw = 0; draw < 3; draw++)
         {
             int before = cards.m_character.Sum(c => c.piece);
-            string shown = game.Play("call Cards RandomCards");
+            game.Play("call Cards RandomCards");
             Assert.True(cards.RandomCard.activeInHierarchy);
-            Assert.Contains(cards.m_character, c => shown.Contains("Cards.cardname: <color=" + c.m_rarity + ">" + c.m_name + "</color>"));
+            Assert.Contains(cards.m_character, c => cards.cardname.text.StartsWith("<color=" + c.m_rarity + ">" + c.m_name + "</color>"));
             Assert.True(cards.m_character.Sum(c => c.piece) > before);
             game.Play("call Cards NextCards");
         }
