@@ -24,7 +24,8 @@ public class GameHost
         { "CP", 6 }, { "Equip", 5 }, { "Weapon", 2 }, { "PanelPet", 3 }, { "Stats", 15 }, { "EquipPic", 6 }, { "cardsimage", 6 }
     };
     // 场景里一开始就显示的对象；其余面板一开始隐藏
-    static readonly HashSet<string> shown = new HashSet<string> { "NormalScene", "MapContent", "Message", "Profile", "CardBack" };
+    static readonly HashSet<string> shown = new HashSet<string> { "NormalScene", "MapContent", "Message", "Profile", "CardBack",
+        "mGoodState", "yGoodState", "mBadState", "yBadState", "mDemage", "yDemage" };
 
     readonly Dictionary<GameObject, string> labels = new Dictionary<GameObject, string>();
     readonly Dictionary<Text, string> seen = new Dictionary<Text, string>();
