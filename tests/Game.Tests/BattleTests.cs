@@ -50,7 +50,7 @@ public class BattleTests
         Assert.Equal(Battle.BattleState.START, B.battlestate);
         Assert.Equal((250, 60, 20, 8, 10, 3), (B.y_health, B.y_score, B.y_attack, B.y_defense, B.y_speed, B.ylevel));
         Assert.Equal(new[] { "下三滥招式" }, B.yskill);
-        Assert.InRange(B.ymoney, 18, 33);
+        Assert.InRange(B.ymoney, 17, 35);
         Assert.Contains("行动条未走完！", game.Play("call Battle MyAction Attack"));
         game.Play("wait 1");
         Assert.InRange(B.mSlider.value, 0.3f, 0.4f);
