@@ -56,7 +56,6 @@ namespace UnityEngine
         internal bool isPrefab;
         bool activeSelf = true;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -174,8 +173,7 @@ namespace UnityEngine
             set { localPosition = _parent == null ? value : value - _parent.position; }
         }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
-        public void SetParent(Transform p, bool worldPositionStays)
+        public void SetParent(Transform p)
         {
             if (_parent != null) _parent.children.Remove(this);
             _parent = p;
@@ -363,7 +361,6 @@ namespace UnityEngine
         {
             if (co.done || co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) return;
             if (co.waiting is WaitForSeconds w && Time.time < co.resumeAt) return;
-            if (co.waiting is Coroutine inner && !inner.done) return;
             Advance(co);
         }
 

@@ -24,7 +24,6 @@ namespace UnityEngine
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-        public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
     }
 
     public struct Color
@@ -68,7 +67,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public static int Abs(int v) { return Math.Abs(v); }
         public static float Abs(float v) { return Math.Abs(v); }
         public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
@@ -206,13 +204,12 @@ namespace UnityEngine
     public class WWW
     {
         public string text { get; }
-        public string error { get; }
         public bool isDone { get { return true; } }
         public WWW(string url)
         {
             string path = url.StartsWith("file://") ? url.Substring(7) : url;
             if (File.Exists(path)) text = File.ReadAllText(path);
-            else { text = ""; error = "404 Not Found: " + path; }
+            else text = "";
         }
     }
 
@@ -275,7 +272,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction a) { listeners.Add(a); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (var a in listeners.ToList()) a(); }
         internal UnityEvent Copy() { var e = new UnityEvent(); e.listeners.AddRange(listeners); return e; }
     }
