@@ -129,13 +129,7 @@ namespace UnityEngine
             copy.activeSelf = activeSelf;
             copy.transform.localPosition = transform.localPosition;
             if (parent != null) copy.transform.SetParent(parent);
-            Frames.loading = true;
-            for (int i = 1; i < components.Count; i++)
-            {
-                Component c = components[i].CloneFor(copy);
-                copy.components.Add(c);
-            }
-            Frames.loading = false;
+            for (int i = 1; i < components.Count; i++) copy.components.Add(components[i].CloneFor(copy));
             foreach (Transform child in transform.children.ToList())
                 child.gameObject.CloneTree(copy.transform);
             return copy;
@@ -328,39 +322,42 @@ namespace UnityEngine
                 else if (o is Component c) { c.gameObject.components.Remove(c); c.destroyed = true; }
             }
             destroyQueue.Clear();
-            coroutines.RemoveAll(c => c.done || c.owner.destroyed || !c.owner.gameObject.activeInHierarchy);
+            coroutines.RemoveAll(Stopped);
             SceneManager.Swap();
         }
 
         static void Remove(GameObject g)
         {
             g.transform.SetParent(null);
-            foreach (var o in objects.Where(x => IsUnder(x, g)).ToList())
-            {
-                o.destroyed = true;
-                foreach (var c in o.components) c.destroyed = true;
-                objects.Remove(o);
-            }
+            Kill(g);
         }
 
-        static bool IsUnder(GameObject o, GameObject root)
+        // 销毁对象和它下面的一切
+        static void Kill(GameObject g)
         {
-            for (Transform t = o.transform; t != null; t = t.parent) if (t.gameObject == root) return true;
-            return false;
+            g.destroyed = true;
+            foreach (var c in g.components) c.destroyed = true;
+            objects.Remove(g);
+            foreach (Transform child in g.transform) Kill(child.gameObject);
         }
 
         internal static void Clear()
         {
-            foreach (var g in objects) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
-            objects.Clear();
+            foreach (var g in objects.ToList()) Kill(g);
             coroutines.Clear();
             destroyQueue.Clear();
         }
 
+        // 和 Unity 一样：对象被销毁或隐藏，它的协程就停了
+        static bool Stopped(Coroutine co)
+        {
+            return co.done || co.owner.destroyed || !co.owner.gameObject.activeInHierarchy;
+        }
+
         static void Resume(Coroutine co)
         {
-            if (co.done || co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) return;
-            if (co.waiting is WaitForSeconds w && Time.time < co.resumeAt) return;
+            if (Stopped(co)) return;
+            if (co.waiting is WaitForSeconds && Time.time < co.resumeAt) return;
             Advance(co);
         }
 

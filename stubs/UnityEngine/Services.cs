@@ -123,8 +123,7 @@ namespace UnityEngine
         static void Put(string key, object value)
         {
             Prefs[key] = JsonSerializer.SerializeToElement(value);
-            Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllText(File_, JsonSerializer.Serialize(prefs, JsonUtility.options));
+            Save();
         }
 
         public static void SetInt(string key, int value) { Put(key, value); }
@@ -159,7 +158,8 @@ namespace UnityEngine
         static JsonNode ToNode(object v, Type t)
         {
             if (t == typeof(string)) return JsonValue.Create((string)v ?? "");
-            if (t.IsPrimitive) return JsonValue.Create(Convert.ToDouble(v)) is var d && (t == typeof(float) || t == typeof(double)) ? d : JsonValue.Create(Convert.ToInt64(v));
+            if (t == typeof(float) || t == typeof(double)) return JsonValue.Create(Convert.ToDouble(v));
+            if (t.IsPrimitive) return JsonValue.Create(Convert.ToInt64(v));
             if (typeof(IList).IsAssignableFrom(t))
             {
                 Type e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
@@ -208,23 +208,21 @@ namespace UnityEngine
         public WWW(string url)
         {
             string path = url.StartsWith("file://") ? url.Substring(7) : url;
-            if (File.Exists(path)) text = File.ReadAllText(path);
-            else text = "";
+            text = File.Exists(path) ? File.ReadAllText(path) : "";
         }
     }
 
-    /// <summary>按名字给出预制体：宿主登记过的，或一个空白的占位</summary>
+    /// <summary>按名字给出预制体：一个空白的占位，每个名字和类型只有一个（宿主可以给它加上组件）</summary>
     public static class Resources
     {
-        public static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
+        static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
 
         public static T Load<T>(string name) where T : Object { return (T)Load(name, typeof(T)); }
 
         public static Object Load(string name, Type type)
         {
             string key = type.Name + ":" + name;
-            if (prefabs.TryGetValue(name, out var found) && type.IsInstanceOfType(found)) return found;
-            if (prefabs.TryGetValue(key, out found)) return found;
+            if (prefabs.TryGetValue(key, out var found)) return found;
             Object made;
             if (type == typeof(Sprite)) made = new Sprite { name = name };
             else
