@@ -46,7 +46,14 @@ public class GameHost
 
     public T Get<T>() where T : Component
     {
-        return Frames.objects.Where(g => g != null).Select(g => g.GetComponents<T>().FirstOrDefault()).FirstOrDefault(c => c != null);
+        return Frames.objects.SelectMany(g => g.GetComponents<T>()).FirstOrDefault();
+    }
+
+    // 场景里按类型名找组件
+    static Component Named(string component)
+    {
+        return Frames.objects.SelectMany(g => g.GetComponents<Component>()).FirstOrDefault(x => x.GetType().Name == component)
+            ?? throw new ArgumentException("no component " + component + " in scene " + SceneManager.current);
     }
 
     void Build(string scene)
@@ -68,19 +75,19 @@ public class GameHost
             // 技能、装备、武器、宠物面板在角色面板里，宝物面板在背包里（GameManager.Update 只看这两个面板）
             foreach (var panel in new[] { gm.PanelSkill, gm.PanelEquipment, gm.PanelWeapon, gm.PanelPet }) panel.transform.SetParent(gm.PanelCharacter.transform);
             Get<ShowUI>().PanelTreasure.transform.SetParent(gm.PanelInventory.transform);
-            Fill(gm.ProgressBar.AddComponent<ProcessBar>(), "ProcessBar");
-            gm.ProgressBar.GetComponent<ProcessBar>().speed = 0.3f;
+            var bar = gm.ProgressBar.AddComponent<ProcessBar>();
+            Fill(bar, "ProcessBar");
+            bar.speed = 0.3f;
             // 作弊面板就是场景里的 Canvas/Cheat
             Get<Cards>().Cheat = GameObject.Find("Canvas/Cheat");
             Get<Cards>().Cheat.SetActive(false);
         }
         // 提示框的预制体带 Info 组件，文字在子对象 0
-        if (!Resources.prefabs.ContainsKey("MessageInfo"))
+        var info = Resources.Load<GameObject>("MessageInfo");
+        if (info.GetComponents<Info>().Length == 0)
         {
-            var info = Resources.Load<GameObject>("MessageInfo");
             info.AddComponent<Info>();
             info.transform.GetChild(0).GetComponent<Text>();
-            Resources.prefabs["MessageInfo"] = info;
         }
     }
 
@@ -158,9 +165,7 @@ public class GameHost
 
     void Call(string component, string method, string arg)
     {
-        Component c = Frames.objects.Where(g => g != null)
-            .SelectMany(g => g.GetComponents<Component>()).FirstOrDefault(x => x.GetType().Name == component);
-        if (c == null) throw new ArgumentException("no component " + component + " in scene " + SceneManager.current);
+        Component c = Named(component);
         // 参数以空格分开；只有一个参数的方法拿到整行
         string[] given = arg == null ? new string[0] : arg.Split(' ');
         var methods = c.GetType().GetMethods(All).Where(x => x.Name == method).ToList();
@@ -188,8 +193,7 @@ public class GameHost
                 index = int.Parse(field.Substring(field.IndexOf('[') + 1).TrimEnd(']'));
                 field = field.Substring(0, field.IndexOf('['));
             }
-            Component c = Frames.objects.Where(g => g != null).SelectMany(g => g.GetComponents<Component>())
-                .First(x => x.GetType().Name == comp);
+            Component c = Named(comp);
             object v = c.GetType().GetField(field, All).GetValue(c);
             if (index >= 0) v = ((Array)v).GetValue(index);
             t = v is GameObject g2 ? g2.transform : ((Component)v).transform;
@@ -242,9 +246,9 @@ public class GameHost
         }
         foreach (string m in Flowchart.messages) sb.Append("fungus: " + m + "\n");
         Flowchart.messages.Clear();
-        foreach (var g in Frames.objects.Where(x => x != null).ToList())
+        foreach (var g in Frames.objects.ToList())
         {
-            var text = g.GetComponents<Component>().OfType<Text>().FirstOrDefault();
+            var text = g.GetComponents<Text>().FirstOrDefault();
             if (text == null) continue;
             if (seen.TryGetValue(text, out string old) && old == text.text) continue;
             if (old == null && text.text == "") { seen[text] = ""; continue; }
