@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 public class BattleTests
 {
@@ -76,7 +77,7 @@ public class BattleTests
         string reward = game.Play("call Battle BattleReward");
         Assert.Contains("MyDialogue.RewardContent/0/0: <color=white>火车小混混证明</color>*1", reward);
         game.Play("click MyDialogue.RewardContent/0");
-        Assert.Equal(1, Cards.Instance.m_item[ShowUI.Instance.WhatItem("火车小混混证明")].GetNum);
+        Assert.Equal(1, Count("火车小混混证明"));
         game.Play("call Battle BattleQuit");
         Assert.False(B.BattlePanel.activeInHierarchy);
     }
@@ -134,7 +135,7 @@ public class BattleTests
         game.Play("vars 0 火车小混混", "call MyDialogue ChangeBattle", "wait 0.02");
         Hero.GetLife = 500;
         Act(game, "call ShowUI OpenBattleItem", "click ShowUI.BattleItem/0/0/0", "call Battle UseItem");
-        Assert.Equal(0, Cards.Instance.m_item[ShowUI.Instance.WhatItem("小还丹")].GetNum);
+        Assert.Equal(0, Count("小还丹"));
         Assert.StartsWith("生命：", B.myhealth.text);
         Assert.True(float.Parse(B.myhealth.text.Substring(3).Split('/')[0]) > 100);
     }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class CardTests
 {
@@ -150,6 +151,6 @@ public class CardTests
         Assert.Equal(999999, cards.MyMoney);
         Assert.All(cards.m_character, c => Assert.Equal(30, c.piece));
         Assert.Equal((hero.GetLLimit, hero.GetILimit), (hero.GetLife, hero.GetInternal));
-        Assert.Equal(2, cards.m_item[ShowUI.Instance.WhatItem("小还丹")].GetNum);
+        Assert.Equal(2, Count("小还丹"));
     }
 }

@@ -1,11 +1,10 @@
 using System.Linq;
 using Xunit;
+using static TestGame;
 
 public class DialogueTests
 {
-    static int Count(string item) => Cards.Instance.m_item[ShowUI.Instance.WhatItem(item)].GetNum;
     static Mission Mission(string name) => Cards.Instance.m_mission.First(m => m.m_name == name);
-    static Npc Npc(string name) => Cards.Instance.m_npc.First(n => n.m_name == name);
 
     [Fact]
     public void NamingTheHeroSetsTheNameAndSpecialNamesGiveGifts()

@@ -2,11 +2,11 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 public class ItemTests
 {
     static int Id(string item) => ShowUI.Instance.WhatItem(item);
-    static int Count(string item) => Cards.Instance.m_item[Id(item)].GetNum;
 
     static TestGame WithItems(params (string name, int n)[] items)
     {

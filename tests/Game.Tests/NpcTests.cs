@@ -1,11 +1,10 @@
 using System.Linq;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 public class NpcTests
 {
-    static Npc Npc(string name) => Cards.Instance.m_npc.First(n => n.m_name == name);
-    static int Count(string item) => Cards.Instance.m_item[ShowUI.Instance.WhatItem(item)].GetNum;
 
     // 走到某地，点那里的某个 NPC 按钮，然后“互动”
     static TestGame At(string place, string npc)

@@ -2,11 +2,11 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 public class PhoneTests
 {
     static void Give(TestGame game, string item, int n = 1) => game.Play("vars " + n + " " + item, "call MyDialogue ChangeItem");
-    static int Count(string item) => Cards.Instance.m_item[ShowUI.Instance.WhatItem(item)].GetNum;
 
     [Fact]
     public void ThePhoneOpensAfterItsModelsDelayAndNotWithoutOne()

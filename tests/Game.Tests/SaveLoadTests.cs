@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class SaveLoadTests
 {
@@ -62,8 +63,8 @@ public class SaveLoadTests
         Assert.Equal(30, cards.MyFame);
         Assert.Equal((18, 2), (GameManager.Instance.time, GameManager.Instance.day));
         Assert.Equal("火车餐厅", GameManager.Instance.whatscene);
-        Assert.Equal(3, cards.m_item[ShowUI.Instance.WhatItem("薯片")].GetNum);
-        Assert.Equal(1, cards.m_item[ShowUI.Instance.WhatItem("破旧的vovo手机")].GetNum);
+        Assert.Equal(3, Count("薯片"));
+        Assert.Equal(1, Count("破旧的vovo手机"));
         Assert.All(cards.m_character, c => Assert.Equal(30, c.piece));
         Assert.Equal("草帽", Assert.Single(cards.myequip).m_name);
         Assert.Equal("仓鼠", Assert.Single(cards.mypet).m_name);

@@ -28,6 +28,11 @@ public class TestGame
         return g;
     }
 
+    /// <summary>背包里这件物品的数量</summary>
+    public static int Count(string item) => Cards.Instance.m_item[ShowUI.Instance.WhatItem(item)].GetNum;
+
+    public static Npc Npc(string name) => Cards.Instance.m_npc.First(n => n.m_name == name);
+
     public string Play(params string[] lines)
     {
         string o = string.Concat(lines.Select(Host.Run));
