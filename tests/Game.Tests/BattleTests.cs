@@ -126,6 +126,18 @@ public class BattleTests
     }
 
     [Fact]
+    public void TheRockSolidSkillHardensTheUser()
+    {
+        var game = TestGame.NewGame();
+        Hero.skills.Add("坚如磐石");
+        game.Play("vars 0 火车小混混", "call MyDialogue ChangeBattle", "wait 0.02");
+        Act(game, "call ShowUI OpenBattleSkill", "click ShowUI.BattleSkill/0/0/0", "call Battle UseSkill");
+        var hard = B.mGoodState.transform.GetChild(3);
+        Assert.True(hard.gameObject.activeInHierarchy);
+        Assert.Matches("^坚固：[1-4]$", hard.GetComponent<Text>().text);
+    }
+
+    [Fact]
     public void MedicineHealsInBattle()
     {
         var game = TestGame.NewGame();

@@ -71,6 +71,22 @@ public class CardTests
     }
 
     [Fact]
+    public void EveryLevelDrawsEquipmentAndWeaponsNearIt()
+    {
+        var game = TestGame.NewGame();
+        var cards = Cards.Instance;
+        for (int level = 1; level <= 100; level++)
+        {
+            cards.m_character[0].m_level = level;
+            cards.MyMoney = 2000;
+            game.Play("call Cards BuyCards 3", "call Cards RandomCards", "call Cards BuyCards 7", "call Cards RandomCards");
+            Assert.Equal(2 * level, cards.myequip.Count);
+            Assert.Equal(("装备", "武器"), (cards.myequip[^2].m_kind, cards.myequip[^1].m_kind));
+            Assert.All(cards.myequip.TakeLast(2), e => Assert.InRange(e.m_limitlevel, level - 5, level + 5));
+        }
+    }
+
+    [Fact]
     public void DrawnEquipmentFollowsItsRaritysRules()
     {
         var game = TestGame.NewGame();

@@ -131,6 +131,23 @@ public class CharacterTests
     }
 
     [Fact]
+    public void AnExtraLifeOnAPieceComesAndGoesWithIt()
+    {
+        var game = WithEquipment(("草帽", "white"), ("草帽", "white"), ("扫帚", "white"));
+        var hero = Cards.Instance.m_character[0];
+        var my = Cards.Instance.myequip;
+        (my[1].addition[0], my[1].addnum[0], my[2].addition[0], my[2].addnum[0]) = (1, 30, 1, 20);// 附加生命 +30、+20
+        game.Play("call ShowUI OpenEquipment", "click ShowUI.Equip[0]/1/0/0", "call WhatAction EquipAction");
+        Assert.Equal(500 + my[0].inherent[0], hero.m_lifelimit);
+        game.Play("click ShowUI.Equip[0]/1/0/1", "call WhatAction EquipAction");
+        Assert.Equal(500 + my[1].inherent[0] + 30, hero.m_lifelimit);
+        game.Play("click ShowUI.Equip[0]/1/0/0", "call WhatAction EquipAction");
+        Assert.Equal(500 + my[0].inherent[0], hero.m_lifelimit);
+        game.Play("call ShowUI OpenWeapon", "click ShowUI.Weapon[0]/1/0/0", "call WhatAction EquipAction");
+        Assert.Equal(500 + my[0].inherent[0] + 20, hero.m_lifelimit);
+    }
+
+    [Fact]
     public void EquipmentRefusesALowLevelOrAnotherPerson()
     {
         var game = WithEquipment(("马甲", "white"), ("蝴蝶发卡", "white"));

@@ -85,6 +85,17 @@ public class PhoneTests
     }
 
     [Fact]
+    public void AFailedSearchHidesTheItemFoundBefore()
+    {
+        var game = TestGame.NewGame();
+        var result = game.Host.Find("MyPhone.JD/10");
+        game.Play("set ShowUI.PanelPhone active true", "set MyPhone.JD active true", "set MyPhone.JD/1 text 人参", "call MyPhone SearchAction");
+        Assert.True(result.activeInHierarchy);
+        Assert.Contains("查无此商品！", game.Play("set MyPhone.JD/1 text 人参果", "call MyPhone SearchAction"));
+        Assert.False(result.activeInHierarchy);
+    }
+
+    [Fact]
     public void MemoryCardsKeepPairsCloseMismatchesAndTimeOut()
     {
         var game = TestGame.NewGame();
@@ -111,5 +122,24 @@ public class PhoneTests
         Assert.Equal(12, board.childCount);
         Assert.Contains("失败！", game.Play("wait 0.3"));
         Assert.Equal(0, board.childCount);
+    }
+
+    [Fact]
+    public void ARestartedRoundPaysOnlyForSixNewPairs()
+    {
+        var game = TestGame.NewGame();
+        var board = game.Host.Get<MyPhone>().Card.transform.GetChild(1);
+        void Match(params string[] values)
+        {
+            var byValue = Enumerable.Range(0, board.childCount).GroupBy(i => board.GetChild(i).name).ToDictionary(g => g.Key, g => g.ToArray());
+            foreach (string v in values) game.Play("click MyPhone.Card/1/" + byValue[v][0], "click MyPhone.Card/1/" + byValue[v][1], "wait 0.05");
+        }
+        game.Play("call MyPhone OpenCard", "call MyPhone PlayCard 0", "wait 0.05");
+        Match("0", "1", "2");
+        game.Play("call MyPhone PlayCard 0", "wait 0.05");
+        Match("0", "1", "2", "3", "4");
+        Assert.Equal(0, Cards.Instance.MyMoney);
+        Match("5");
+        Assert.Equal(5, Cards.Instance.MyMoney);
     }
 }

@@ -131,6 +131,7 @@ public class MyPhone : MonoBehaviour
             }
             else
             {
+                JD.transform.GetChild(10).gameObject.SetActive(false);
                 Cards.Instance.InfoShow("查无此商品！");
             }
         }
@@ -168,6 +169,7 @@ public class MyPhone : MonoBehaviour
     }
     public void PlayCard(int s)
     {
+        cardresult = 0;
         if (s == 0)
         {
             cardtime = 20;

@@ -1430,6 +1430,9 @@ public class WhatAction : MonoBehaviour {
         {
             if (Cards.Instance.myequip[int.Parse(ItemName)].GetLimitPeople == "无" || Cards.Instance.myequip[int.Parse(ItemName)].GetLimitPeople == Cards.Instance.m_character[WHO].GetName)
             {
+                Cards.Instance.m_character[WHO].GetLLimit -= Cards.Instance.m_character[WHO].hpadd;
+                Cards.Instance.m_character[WHO].GetILimit -= Cards.Instance.m_character[WHO].mpadd;
+                Cards.Instance.m_character[WHO].GetSpeed -= Cards.Instance.m_character[WHO].spadd;
                 if (Cards.Instance.myequip[int.Parse(ItemName)].GetKind == "武器")
                 {
                     if (Cards.Instance.m_character[WHO].weapon != -1)
@@ -1452,7 +1455,6 @@ public class WhatAction : MonoBehaviour {
                     switch (Cards.Instance.myequip[int.Parse(ItemName)].GetEType)
                     {
                         case "帽子":
-                            Cards.Instance.m_character[WHO].GetLLimit -= Cards.Instance.m_character[WHO].hpadd;
                             if (Cards.Instance.m_character[WHO].head != -1)
                             {
                                 Cards.Instance.m_character[WHO].hpadd += Cards.Instance.myequip[int.Parse(ItemName)].inherent[0] - Cards.Instance.myequip[Cards.Instance.m_character[WHO].head].inherent[0];
@@ -1467,12 +1469,9 @@ public class WhatAction : MonoBehaviour {
                                 Cards.Instance.m_character[WHO].hpadd += Cards.Instance.myequip[int.Parse(ItemName)].inherent[0];
                                 Cards.Instance.m_character[WHO].deadd += Cards.Instance.myequip[int.Parse(ItemName)].inherent[1];
                             }
-                            Cards.Instance.m_character[WHO].GetLLimit += Cards.Instance.m_character[WHO].hpadd;
                             Cards.Instance.m_character[WHO].head = int.Parse(ItemName);
                             break;
                         case "衣服":
-                            Cards.Instance.m_character[WHO].GetLLimit -= Cards.Instance.m_character[WHO].hpadd;
-                            Cards.Instance.m_character[WHO].GetILimit -= Cards.Instance.m_character[WHO].mpadd;
                             if (Cards.Instance.m_character[WHO].cloth != -1)
                             {
                                 Cards.Instance.m_character[WHO].hpadd += Cards.Instance.myequip[int.Parse(ItemName)].inherent[0] - Cards.Instance.myequip[Cards.Instance.m_character[WHO].cloth].inherent[0];
@@ -1489,8 +1488,6 @@ public class WhatAction : MonoBehaviour {
                                 Cards.Instance.m_character[WHO].mpadd += Cards.Instance.myequip[int.Parse(ItemName)].inherent[1];
                                 Cards.Instance.m_character[WHO].deadd += Cards.Instance.myequip[int.Parse(ItemName)].inherent[2];
                             }
-                            Cards.Instance.m_character[WHO].GetLLimit += Cards.Instance.m_character[WHO].hpadd;
-                            Cards.Instance.m_character[WHO].GetILimit += Cards.Instance.m_character[WHO].mpadd;
                             Cards.Instance.m_character[WHO].cloth = int.Parse(ItemName);
                             break;
                         case "手":
@@ -1511,7 +1508,6 @@ public class WhatAction : MonoBehaviour {
                             Cards.Instance.m_character[WHO].hands = int.Parse(ItemName);
                             break;
                         case "裤子":
-                            Cards.Instance.m_character[WHO].GetILimit -= Cards.Instance.m_character[WHO].mpadd;
                             if (Cards.Instance.m_character[WHO].pants != -1)
                             {
                                 Cards.Instance.m_character[WHO].mpadd += Cards.Instance.myequip[int.Parse(ItemName)].inherent[0] - Cards.Instance.myequip[Cards.Instance.m_character[WHO].pants].inherent[0];
@@ -1526,11 +1522,9 @@ public class WhatAction : MonoBehaviour {
                                 Cards.Instance.m_character[WHO].mpadd += Cards.Instance.myequip[int.Parse(ItemName)].inherent[0];
                                 Cards.Instance.m_character[WHO].deadd += Cards.Instance.myequip[int.Parse(ItemName)].inherent[1];
                             }
-                            Cards.Instance.m_character[WHO].GetILimit += Cards.Instance.m_character[WHO].mpadd;
                             Cards.Instance.m_character[WHO].pants = int.Parse(ItemName);
                             break;
                         case "鞋":
-                            Cards.Instance.m_character[WHO].GetSpeed -= Cards.Instance.m_character[WHO].spadd;
                             if (Cards.Instance.m_character[WHO].shoes != -1)
                             {
                                 Cards.Instance.m_character[WHO].deadd += Cards.Instance.myequip[int.Parse(ItemName)].inherent[0] - Cards.Instance.myequip[Cards.Instance.m_character[WHO].shoes].inherent[0];
@@ -1545,7 +1539,6 @@ public class WhatAction : MonoBehaviour {
                                 Cards.Instance.m_character[WHO].deadd += Cards.Instance.myequip[int.Parse(ItemName)].inherent[0];
                                 Cards.Instance.m_character[WHO].spadd += Cards.Instance.myequip[int.Parse(ItemName)].inherent[1];
                             }
-                            Cards.Instance.m_character[WHO].GetSpeed += Cards.Instance.m_character[WHO].spadd;
                             Cards.Instance.m_character[WHO].shoes = int.Parse(ItemName);
                             break;
                     }
@@ -1554,6 +1547,9 @@ public class WhatAction : MonoBehaviour {
                 AddStats(Cards.Instance.myequip[int.Parse(ItemName)].addition[1], Cards.Instance.myequip[int.Parse(ItemName)].addtype[1], Cards.Instance.myequip[int.Parse(ItemName)].addnum[1]);
                 AddStats(Cards.Instance.myequip[int.Parse(ItemName)].addition[2], Cards.Instance.myequip[int.Parse(ItemName)].addtype[2], Cards.Instance.myequip[int.Parse(ItemName)].addnum[2]);
                 AddStats(Cards.Instance.myequip[int.Parse(ItemName)].addition[3], Cards.Instance.myequip[int.Parse(ItemName)].addtype[3], Cards.Instance.myequip[int.Parse(ItemName)].addnum[3]);
+                Cards.Instance.m_character[WHO].GetLLimit += Cards.Instance.m_character[WHO].hpadd;
+                Cards.Instance.m_character[WHO].GetILimit += Cards.Instance.m_character[WHO].mpadd;
+                Cards.Instance.m_character[WHO].GetSpeed += Cards.Instance.m_character[WHO].spadd;
                 StatsUpdate();
             }
             else

@@ -1044,7 +1044,7 @@ public class Battle : MonoBehaviour
                     this.AddState(a, "隐身", 1f, 3);
                 }
                 break;
-            case "坚若磐石":
+            case "坚如磐石":
                 {
                     this.AddState(a, "坚固", 1f, Random.Range(2,5));
                 }
