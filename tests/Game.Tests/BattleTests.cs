@@ -53,12 +53,16 @@ public class BattleTests
         Assert.Equal(new[] { "下三滥招式" }, B.yskill);
         Assert.InRange(B.ymoney, 17, 35);
         Assert.Contains("行动条未走完！", game.Play("call Battle MyAction Attack"));
-        game.Play("wait 1");
-        Assert.InRange(B.mSlider.value, 0.3f, 0.4f);
-        Assert.InRange(B.ySlider.value, 0.3f, 0.4f);
 
-        game.Play("vars 0 火车小混混", "call MyDialogue ChangeBattle");
+        Hero.GetSpeed = 100;
+        game.Play("vars 0 火车小混混", "call MyDialogue ChangeBattle", "wait 0.02");
         Assert.Empty(B.yskill);
+        game.Play("wait 1");
+        Assert.InRange(B.mSlider.value, 0.85f, 0.95f);
+        Assert.InRange(B.ySlider.value, 0.3f, 0.4f);
+        game.Play("wait 0.2");
+        Assert.Equal(B.mSlider.maxValue, B.mSlider.value);
+        Assert.True(B.ySlider.value < 0.5f);
     }
 
     [Fact]

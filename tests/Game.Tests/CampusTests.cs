@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -50,12 +51,26 @@ public class CampusTests
         GameManager.Instance.time = 5;
         game.Play("call GameManager SwitchScenes 火车餐厅");
         Assert.Equal(new[] { "火车小混混" }, NpcButtons());
+        game.Play("call GameManager SwitchScenes 樱园");
         GameManager.Instance.time = 6;
-        game.Play("call GameManager SwitchScenes 樱园", "call GameManager SwitchScenes 火车餐厅", "wait 0.02");
+        game.Play("call GameManager SwitchScenes 火车餐厅", "wait 0.02");
         Assert.Equal(new[] { "火车小混混", "千层饼老板", "炸串老板" }, NpcButtons());
+        game.Play("call GameManager SwitchScenes 樱园");
         GameManager.Instance.time = 23;
-        game.Play("call GameManager SwitchScenes 樱园", "call GameManager SwitchScenes 火车餐厅", "wait 0.02");
+        game.Play("call GameManager SwitchScenes 火车餐厅", "wait 0.02");
         Assert.Equal(new[] { "火车小混混" }, NpcButtons());
+    }
+
+    [Fact]
+    public void TheProfileShowsEachValueOnItsLine()
+    {
+        var game = TestGame.NewGame();
+        game.Play("set MyDialogue.PanelGameStart/2 text 李雷", "call MyDialogue NameConfirm", "vars 123 x", "call MyDialogue ChangeMoney",
+            "vars 45 x", "call MyDialogue ChangeFame", "vars -6 x", "call MyDialogue ChangeGood", "wait 0.02");
+        var lines = GameManager.Instance.Profile.transform.GetChild(1);
+        Assert.Equal(new[] { "姓名：李雷", "金钱：123", "出战角色：高慷慨", "声望：45", "善恶值：-6" },
+            new[] { 0, 1, 2, 4, 5 }.Select(i => lines.GetChild(i).GetComponent<Text>().text));
+        Assert.Matches(@"^角色战力：\d+\.\d\d$", lines.GetChild(3).GetComponent<Text>().text);
     }
 
     [Fact]
@@ -83,11 +98,15 @@ public class CampusTests
         Assert.True(gm.PanelQuit.activeInHierarchy);
         game.Play("call GameManager InventoryShow", "call GameManager CharacterShow", "call GameManager ShopShow", "call GameManager DropShow", "call GameManager SkillShow");
         Assert.All(new[] { gm.PanelInventory, gm.PanelCharacter, gm.PanelShop, gm.PanelDrop, gm.PanelSkill }, p => Assert.True(p.activeInHierarchy));
-        game.Play("call GameManager QuitShow", "call GameManager InventoryShow");
-        Assert.False(gm.PanelQuit.activeInHierarchy);
-        Assert.False(gm.PanelInventory.activeInHierarchy);
+        game.Play("call GameManager QuitShow", "call GameManager InventoryShow", "call GameManager CharacterShow", "call GameManager ShopShow", "call GameManager DropShow", "call GameManager SkillShow");
+        Assert.All(new[] { gm.PanelQuit, gm.PanelInventory, gm.PanelCharacter, gm.PanelShop, gm.PanelDrop, gm.PanelSkill }, p => Assert.False(p.activeInHierarchy));
+        TextWriter err = Console.Error, log = new StringWriter();
+        Console.SetError(log);
+        game.Play("call GameManager ScreenWidth");
+        Console.SetError(err);
+        Assert.Equal(Screen.width + "", log.ToString().Trim());
         PlayerPrefs.SetInt("x", 1);
-        game.Play("call GameManager ClearPrefs", "call GameManager ScreenWidth", "call GameManager BackStart", "wait 0.02");
+        game.Play("call GameManager ClearPrefs", "call GameManager BackStart", "wait 0.02");
         Assert.False(PlayerPrefs.HasKey("x"));
         Assert.NotNull(game.Host.Get<CommonController>());
     }

@@ -40,6 +40,7 @@ public class DialogueTests
         Assert.Contains("Battle.youname: 火车小混混", fight);
 
         game = TestGame.NewGame();
+        game.Play("call GameManager AddTime 30");
         string start = game.Play("set GameManager.MapContent/0 name 火车餐厅", "vars 0 去文苑吃饭", "call MyDialogue GSChoose1");
         Assert.Equal("进行中", Mission("去文苑吃饭").GetStep);
         Assert.Equal((0, 18), (GameManager.Instance.day, GameManager.Instance.time));

@@ -85,11 +85,12 @@ public class ItemTests
         Assert.True(Cards.Instance.MyMoney > 0);
         Assert.Equal(items - 1, Cards.Instance.m_item.Sum(i => i.m_num));
 
+        int pills = Count("小还丹");
         Click(game, "消耗品", "Consume", "小还丹");
         Assert.Contains("此物品只能在战斗中使用！", game.Play("call WhatAction UseAction"));
         Click(game, "杂项", "Other", "蝴蝶结");
         Assert.Contains("此物品不可使用！", game.Play("call WhatAction UseAction"));
-        Assert.Equal((1, 1), (Count("小还丹"), Count("蝴蝶结")));
+        Assert.Equal((pills, 1), (Count("小还丹"), Count("蝴蝶结")));
     }
 
     [Fact]

@@ -106,20 +106,15 @@ public class NpcTests
         Assert.Contains("偷窃成功！", game.Play("click WhatAction.PanelSteal/1/2/1/0/0", "call WhatAction StealConfim"));
         Assert.Equal((1, 0, -1), (Count("开了封的薯片"), Npc("火车小混混").itemnum1, Cards.Instance.MyGood));
 
-        // 玉如意很贵：偷的成功率只有 1%
-        game = At("北门", "瞎子李二");
-        game.Play("call WhatAction StealAction");
-        int failed = 0, stolen = 0;
-        for (int i = 0; i < 5 && Npc("瞎子李二").itemnum1 > 0; i++)
+        // 玉如意很贵：偷的成功率只有 1%；偷到了就另开一局再偷，直到失败一次
+        string shown = "";
+        for (int i = 0; i < 20 && !shown.Contains("偷窃失败！"); i++)
         {
-            string shown = game.Play("click WhatAction.PanelSteal/1/2/1/0/0", "call WhatAction StealConfim");
-            if (shown.Contains("偷窃失败！好感度-10")) failed++;
-            else if (shown.Contains("偷窃成功！")) stolen++;
+            game = At("北门", "瞎子李二");
+            shown = game.Play("call WhatAction StealAction", "click WhatAction.PanelSteal/1/2/1/0/0", "call WhatAction StealConfim");
         }
-        Assert.True(failed > 0);
-        Assert.Equal(-10 * failed, Npc("瞎子李二").m_feeling);
-        Assert.Equal(-(failed + stolen), Cards.Instance.MyGood);
-        Assert.Equal(stolen, Count("玉如意"));
+        Assert.Contains("偷窃失败！好感度-10", shown);
+        Assert.Equal((-10, 1, 0, -1), (Npc("瞎子李二").m_feeling, Npc("瞎子李二").itemnum1, Count("玉如意"), Cards.Instance.MyGood));
     }
 
     [Fact]

@@ -72,6 +72,17 @@ public class SaveLoadTests
     }
 
     [Fact]
+    public void LoadingInGameRestoresTheChosenSave()
+    {
+        var game = Saved("第一档");
+        game.Play("set MyDialogue.PanelGameStart/2 text 韩梅梅", "call MyDialogue NameConfirm", "vars 700 x", "call MyDialogue ChangeMoney",
+            "set Cards.SaveName text 第二档", "call Cards SaveGame", "vars -5000 x", "call MyDialogue ChangeMoney");
+        string shown = game.Play("call ShowUI OpenLoad", "call ShowUI CreateItem 读档", "click ShowUI.Load/1/0/1", "call Cards LoadGame", "wait 0.1");
+        Assert.Contains("读档成功！", shown);
+        Assert.Equal(("韩梅梅", 5700), (Cards.Instance.MyName, Cards.Instance.MyMoney));
+    }
+
+    [Fact]
     public void SavingInGameRefusesAnEmptyName()
     {
         var game = TestGame.NewGame();
