@@ -130,18 +130,6 @@ public class BattleTests
     }
 
     [Fact]
-    public void TheRockSolidSkillHardensTheUser()
-    {
-        var game = TestGame.NewGame();
-        Hero.skills.Add("坚如磐石");
-        game.Play("vars 0 火车小混混", "call MyDialogue ChangeBattle", "wait 0.02");
-        Act(game, "call ShowUI OpenBattleSkill", "click ShowUI.BattleSkill/0/0/0", "call Battle UseSkill");
-        var hard = B.mGoodState.transform.GetChild(3);
-        Assert.True(hard.gameObject.activeInHierarchy);
-        Assert.Matches("^坚固：[1-4]$", hard.GetComponent<Text>().text);
-    }
-
-    [Fact]
     public void MedicineHealsInBattle()
     {
         var game = TestGame.NewGame();
@@ -157,15 +145,20 @@ public class BattleTests
     }
 
     [Fact]
-    public void APoisonedEnemyShowsTheStateUntilItWearsOff()
+    public void SkillStatesShowUntilTheyWearOff()
     {
         var game = TestGame.NewGame();
         Hero.skills.Add("下毒");
+        Hero.skills.Add("坚如磐石");
         game.Play("vars 0 火车小混混", "call MyDialogue ChangeBattle", "wait 0.02");
         Act(game, "call ShowUI OpenBattleSkill", "click ShowUI.BattleSkill/0/0/0", "call Battle UseSkill");
         var poison = B.yBadState.transform.GetChild(1);
         Assert.True(poison.gameObject.activeInHierarchy);
         Assert.Matches("^中毒：[123]$", poison.GetComponent<Text>().text);
+        Act(game, "call ShowUI OpenBattleSkill", "click ShowUI.BattleSkill/0/0/1", "call Battle UseSkill");
+        var hard = B.mGoodState.transform.GetChild(3);
+        Assert.True(hard.gameObject.activeInHierarchy);
+        Assert.Matches("^坚固：[1-4]$", hard.GetComponent<Text>().text);
         for (int i = 0; i < 4 && On; i++) Act(game);
         Assert.True(On);
         Assert.False(poison.gameObject.activeInHierarchy);
