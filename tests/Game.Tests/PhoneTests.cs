@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -7,6 +8,10 @@ using static TestGame;
 public class PhoneTests
 {
     static void Give(TestGame game, string item, int n = 1) => game.Play("vars " + n + " " + item, "call MyDialogue ChangeItem");
+
+    // 记忆卡牌：牌面 -> 这一对牌的下标
+    static Dictionary<string, int[]> Faces(Transform board) =>
+        Enumerable.Range(0, board.childCount).GroupBy(i => board.GetChild(i).name).ToDictionary(g => g.Key, g => g.ToArray());
 
     [Fact]
     public void ThePhoneOpensAfterItsModelsDelayAndNotWithoutOne()
@@ -102,7 +107,7 @@ public class PhoneTests
         var board = game.Host.Get<MyPhone>().Card.transform.GetChild(1);
         game.Play("call MyPhone OpenCard", "call MyPhone PlayCard 1", "wait 0.05");
         Assert.Equal(12, board.childCount);
-        var byValue = Enumerable.Range(0, 12).GroupBy(i => board.GetChild(i).name).ToDictionary(g => g.Key, g => g.ToArray());
+        var byValue = Faces(board);
         bool FaceUp(int i) => board.GetChild(i).GetChild(0).gameObject.activeInHierarchy;
 
         int[] zero = byValue["0"], one = byValue["1"];
@@ -131,7 +136,7 @@ public class PhoneTests
         var board = game.Host.Get<MyPhone>().Card.transform.GetChild(1);
         void Match(params string[] values)
         {
-            var byValue = Enumerable.Range(0, board.childCount).GroupBy(i => board.GetChild(i).name).ToDictionary(g => g.Key, g => g.ToArray());
+            var byValue = Faces(board);
             foreach (string v in values) game.Play("click MyPhone.Card/1/" + byValue[v][0], "click MyPhone.Card/1/" + byValue[v][1], "wait 0.05");
         }
         game.Play("call MyPhone OpenCard", "call MyPhone PlayCard 0", "wait 0.05");
