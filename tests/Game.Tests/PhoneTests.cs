@@ -115,6 +115,9 @@ public class PhoneTests
         Assert.False(FaceUp(zero[0]));
         game.Play("click MyPhone.Card/1/" + one[1], "wait 0.25");
         Assert.True(FaceUp(one[0]) && FaceUp(one[1]));
+        // 错牌还没翻回去时点的第三张照常配对
+        game.Play("click MyPhone.Card/1/" + byValue["2"][0], "click MyPhone.Card/1/" + byValue["3"][0], "click MyPhone.Card/1/" + byValue["2"][1], "wait 0.25");
+        Assert.True(FaceUp(byValue["2"][1]) && !FaceUp(byValue["3"][0]));
 
         foreach (string v in new[] { "0", "2", "3", "4" })
             game.Play("click MyPhone.Card/1/" + byValue[v][0], "click MyPhone.Card/1/" + byValue[v][1]);

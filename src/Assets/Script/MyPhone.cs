@@ -23,6 +23,8 @@ public class MyPhone : MonoBehaviour
     string didiscene;
 
     Transform cardtrans;
+    List<GameObject> cardclosing = new List<GameObject>();
+    int jdindex;
 
     public void BaiduConfim()
     {
@@ -124,6 +126,7 @@ public class MyPhone : MonoBehaviour
             }
             if (a != -1)
             {
+                jdindex = a;
                 JD.transform.GetChild(10).gameObject.SetActive(true);
                 JD.transform.GetChild(10).GetChild(0).GetComponent<Text>().text = "名称：<color=" + Cards.Instance.m_item[a].m_rarity + ">" + Cards.Instance.m_item[a].m_name + "</color>";
                 JD.transform.GetChild(10).GetChild(1).GetComponent<Text>().text = "效果：" + Cards.Instance.m_item[a].m_effect;
@@ -142,10 +145,10 @@ public class MyPhone : MonoBehaviour
     }
     public void SearchConfim()
     {
-        if (Cards.Instance.m_item[ShowUI.Instance.WhatItem(JD.transform.GetChild(1).GetComponent<InputField>().text)].m_price <= Cards.Instance.MyMoney)
+        if (Cards.Instance.m_item[jdindex].m_price <= Cards.Instance.MyMoney)
         {
-            Cards.Instance.MyMoney -= Cards.Instance.m_item[ShowUI.Instance.WhatItem(JD.transform.GetChild(1).GetComponent<InputField>().text)].m_price;
-            Cards.Instance.m_item[ShowUI.Instance.WhatItem(JD.transform.GetChild(1).GetComponent<InputField>().text)].m_num++;
+            Cards.Instance.MyMoney -= Cards.Instance.m_item[jdindex].m_price;
+            Cards.Instance.m_item[jdindex].m_num++;
             Cards.Instance.InfoShow("购买成功！");
         }
         else
@@ -214,7 +217,7 @@ public class MyPhone : MonoBehaviour
         int cardnum = 0;
         for (int i = 0; i < Card.transform.GetChild(1).childCount; i++)
         {
-            if (Card.transform.GetChild(1).GetChild(i).GetChild(0).gameObject.activeInHierarchy)
+            if (Card.transform.GetChild(1).GetChild(i).GetChild(0).gameObject.activeInHierarchy && !cardclosing.Contains(Card.transform.GetChild(1).GetChild(i).gameObject))
             {
                 cardnum++;
             }
@@ -227,7 +230,7 @@ public class MyPhone : MonoBehaviour
         bool IsReset = false;
         for (int i = 0; i < Card.transform.GetChild(1).childCount; i++)
         {
-            if (Card.transform.GetChild(1).GetChild(i).GetChild(0).gameObject.activeInHierarchy)
+            if (Card.transform.GetChild(1).GetChild(i).GetChild(0).gameObject.activeInHierarchy && !cardclosing.Contains(Card.transform.GetChild(1).GetChild(i).gameObject))
             {
                 if (Card.transform.GetChild(1).GetChild(i).gameObject.name == a.gameObject.name)
                 {
@@ -242,6 +245,7 @@ public class MyPhone : MonoBehaviour
         }
         if (!IsReset)
         {
+            cardclosing.Add(a);
             StartCoroutine(CloseCard(a));
         }
     }
@@ -249,6 +253,7 @@ public class MyPhone : MonoBehaviour
     {
         yield return new WaitForSeconds(0.2f);
         a.transform.GetChild(0).gameObject.SetActive(false);
+        cardclosing.Remove(a);
     }
     int[] ShuffleArray(int[] numbers)
     {

@@ -5,6 +5,8 @@ using UnityEngine.UI;
 
 public partial class MyPhone : MonoBehaviour
 {
+    List<GameObject> cardclosing = new List<GameObject>();
+    int jdindex;
     public void BaiduConfim()
     {
         Baidu.transform.GetChild(5).gameObject.SetActive(true);
@@ -101,6 +103,7 @@ public partial class MyPhone : MonoBehaviour
             }
             if(index!=-1)
             {
+                jdindex = index;
                 JD.transform.GetChild(10).gameObject.SetActive(true);
                 JD.transform.GetChild(10).GetChild(0).GetComponent<Text>().text = "名称：<color=" + Cards.Instance.m_item[index].m_rarity + ">" + Cards.Instance.m_item[index].m_name + "</color>";
                 JD.transform.GetChild(10).GetChild(1).GetComponent<Text>().text = "效果：" + Cards.Instance.m_item[index].m_effect;
@@ -114,10 +117,10 @@ public partial class MyPhone : MonoBehaviour
     }
     public void SearchConfim()
     {
-        if (Cards.Instance.m_item[ShowUI.Instance.WhatItem(JD.transform.GetChild(1).GetComponent<InputField>().text)].m_price <= Cards.Instance.MyMoney)
+        if (Cards.Instance.m_item[jdindex].m_price <= Cards.Instance.MyMoney)
         {
-            Cards.Instance.MyMoney -= Cards.Instance.m_item[ShowUI.Instance.WhatItem(JD.transform.GetChild(1).GetComponent<InputField>().text)].m_price;
-            Cards.Instance.m_item[ShowUI.Instance.WhatItem(JD.transform.GetChild(1).GetComponent<InputField>().text)].m_num++;
+            Cards.Instance.MyMoney -= Cards.Instance.m_item[jdindex].m_price;
+            Cards.Instance.m_item[jdindex].m_num++;
             Cards.Instance.InfoShow("购买成功！");
         }
         else
@@ -139,6 +142,7 @@ public partial class MyPhone : MonoBehaviour
     }
     public void PlayCard(int s)
     {
+        cardresult = 0;
         if (s == 0)
         {
             cardtime = 20;
@@ -180,7 +184,7 @@ public partial class MyPhone : MonoBehaviour
         int iswho = 0;
         for (int i = 0; i < Card.transform.GetChild(1).childCount; i++)
         {
-            if (Card.transform.GetChild(1).GetChild(i).GetChild(0).gameObject.activeInHierarchy)
+            if (Card.transform.GetChild(1).GetChild(i).GetChild(0).gameObject.activeInHierarchy && !cardclosing.Contains(Card.transform.GetChild(1).GetChild(i).gameObject))
                 iswho++;
         }
         if (iswho % 2 != 0)
@@ -193,7 +197,7 @@ public partial class MyPhone : MonoBehaviour
             bool iscorrect = false;
             for (int i = 0; i < Card.transform.GetChild(1).childCount; i++)
             {
-                if (Card.transform.GetChild(1).GetChild(i).GetChild(0).gameObject.activeInHierarchy)
+                if (Card.transform.GetChild(1).GetChild(i).GetChild(0).gameObject.activeInHierarchy && !cardclosing.Contains(Card.transform.GetChild(1).GetChild(i).gameObject))
                 {
                     if (Card.transform.GetChild(1).GetChild(i).gameObject.name == ob.name)
                     {
@@ -207,13 +211,17 @@ public partial class MyPhone : MonoBehaviour
                 }
             }
             if (!iscorrect)
+            {
+                cardclosing.Add(ob);
                 StartCoroutine(CloseCard(ob));
+            }
         }
     }
     IEnumerator CloseCard(GameObject ob)
     {
         yield return new WaitForSeconds(0.2f);
         ob.transform.GetChild(0).gameObject.SetActive(false);
+        cardclosing.Remove(ob);
     }
 
     int[] ShuffleArray(int[] numbers)
