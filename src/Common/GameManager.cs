@@ -223,7 +223,7 @@ public partial class GameManager : MonoBehaviour
                     iswww = false;
                 }
                 break;
-            case "": booktext = string.Empty; break;
+            case "": booktext = string.Empty; iswww = false; break;
         }
         if (iswww)
         {
@@ -300,7 +300,7 @@ public partial class GameManager : MonoBehaviour
         instance.text = content;
         if (Message.transform.GetChild(0).GetChild(0).childCount > 40)
         {
-            Destroy(Message.transform.GetChild(0).GetChild(0).GetChild(0).gameObject);
+            Destroy(Message.transform.GetChild(0).GetChild(0).GetChild(Message.transform.GetChild(0).GetChild(0).childCount - 41).gameObject);
         }
     }
 

@@ -503,7 +503,7 @@ public class ShowUI : MonoBehaviour
                     GameObject item = (GameObject)Resources.Load("Skill", typeof(GameObject));
                     GameObject b = Instantiate(item, haha.transform.GetChild(1).GetChild(0));
                     b.name = string.Empty + i;
-                    b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Skill" + Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i], typeof(Sprite));
+                    b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Skill" + WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i]), typeof(Sprite));
                     b.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_skill[WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i])].GetRarity
                         + ">" + Cards.Instance.m_skill[WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i])].GetName + "</color>";
                     b.transform.GetChild(2).GetComponent<Text>().text = "出战中";
@@ -539,7 +539,7 @@ public class ShowUI : MonoBehaviour
                 GameObject item = (GameObject)Resources.Load("Skill", typeof(GameObject));
                 GameObject b = Instantiate(item, haha.transform.GetChild(0).GetChild(0));
                 b.name = string.Empty + Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i];
-                b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Skill" + Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i], typeof(Sprite));
+                b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Skill" + WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i]), typeof(Sprite));
                 b.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_skill[WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i])].GetRarity
                     + ">" + Cards.Instance.m_skill[WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i])].GetName + "</color>";
                 b.transform.GetChild(2).GetComponent<Text>().text = "出战中";
@@ -636,7 +636,7 @@ public class ShowUI : MonoBehaviour
                 GameObject item = (GameObject)Resources.Load("Item", typeof(GameObject));
                 GameObject b = Instantiate(item, haha.transform.GetChild(1).GetChild(0));
                 b.name = string.Empty + WhatItem(WhatAction.Instance.trades[i]);
-                b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatAction.Instance.trades[i], typeof(Sprite));
+                b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatItem(WhatAction.Instance.trades[i]), typeof(Sprite));
                 b.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[WhatItem(WhatAction.Instance.trades[i])].GetRarity + ">" + Cards.Instance.m_item[WhatItem(WhatAction.Instance.trades[i])].GetName + "</color>";
                 b.transform.GetChild(2).GetComponent<Text>().text = string.Empty;
                 b.gameObject.GetComponent<Button>().onClick.AddListener(() => ShowBox(b.gameObject));
@@ -682,7 +682,7 @@ public class ShowUI : MonoBehaviour
                 GameObject b = Instantiate(item, haha.transform.GetChild(1).GetChild(0));
                 b.name = "item1";
                 it1 = Cards.Instance.m_npc[WhatAction.Instance.npcname].item1;
-                b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + Cards.Instance.m_npc[WhatAction.Instance.npcname].item1, typeof(Sprite));
+                b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item1), typeof(Sprite));
                 b.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item1)].GetRarity
                     + ">" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item1)].GetName + "</color>";
                 b.transform.GetChild(2).GetComponent<Text>().text = string.Empty + Cards.Instance.m_npc[WhatAction.Instance.npcname].itemnum1;
@@ -694,7 +694,7 @@ public class ShowUI : MonoBehaviour
                 GameObject b = Instantiate(item, haha.transform.GetChild(1).GetChild(0));
                 b.name = "item2";
                 it2 = Cards.Instance.m_npc[WhatAction.Instance.npcname].item2;
-                b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + Cards.Instance.m_npc[WhatAction.Instance.npcname].item2, typeof(Sprite));
+                b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item2), typeof(Sprite));
                 b.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item2)].GetRarity
                     + ">" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item2)].GetName + "</color>";
                 b.transform.GetChild(2).GetComponent<Text>().text = string.Empty + Cards.Instance.m_npc[WhatAction.Instance.npcname].itemnum2;

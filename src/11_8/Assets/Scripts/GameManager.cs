@@ -351,6 +351,7 @@ public class GameManager : MonoBehaviour
                 }
             case "":
                 booktext = string.Empty;
+                ok = false;
                 break;
         }
         if(ok)
@@ -427,7 +428,7 @@ public class GameManager : MonoBehaviour
         //默认最多显示40条信息
         if(Message.transform.GetChild(0).GetChild(0).childCount>40)
         {
-            Destroy(Message.transform.GetChild(0).GetChild(0).GetChild(0).gameObject);
+            Destroy(Message.transform.GetChild(0).GetChild(0).GetChild(Message.transform.GetChild(0).GetChild(0).childCount - 41).gameObject);
         }
     }
 

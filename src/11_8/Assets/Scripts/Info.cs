@@ -22,7 +22,7 @@ public class Info : MonoBehaviour
             }
             else
             {
-                if (transform.GetChild(0).gameObject.GetComponent<Text>().text.Length > 5 && transform.GetChild(0).gameObject.GetComponent<Text>().text.Length < 10)
+                if (transform.GetChild(0).gameObject.GetComponent<Text>().text.Length >= 5 && transform.GetChild(0).gameObject.GetComponent<Text>().text.Length < 10)
                 {
                     lasttime = 0.7f;
                 }

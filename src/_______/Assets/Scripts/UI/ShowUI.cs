@@ -506,7 +506,7 @@ public partial class ShowUI : MonoBehaviour
                     GameObject prefab = (GameObject)Resources.Load("Skill", typeof(GameObject));
                     GameObject entry = Instantiate(prefab, haha.transform.GetChild(1).GetChild(0));
                     entry.name = string.Empty + i;
-                    entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Skill" + Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i], typeof(Sprite));
+                    entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Skill" + WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i]), typeof(Sprite));
                     entry.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_skill[WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i])].GetRarity + ">" + Cards.Instance.m_skill[WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i])].GetName + "</color>";
                     entry.transform.GetChild(2).GetComponent<Text>().text = "出战中";
                     entry.gameObject.GetComponent<Button>().onClick.AddListener(delegate
@@ -546,7 +546,7 @@ public partial class ShowUI : MonoBehaviour
                 GameObject prefab = (GameObject)Resources.Load("Skill", typeof(GameObject));
                 GameObject entry = Instantiate(prefab, haha.transform.GetChild(0).GetChild(0));
                 entry.name = string.Empty + Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i];
-                entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Skill" + Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i], typeof(Sprite));
+                entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Skill" + WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i]), typeof(Sprite));
                 entry.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_skill[WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i])].GetRarity + ">" + Cards.Instance.m_skill[WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i])].GetName + "</color>";
                 entry.transform.GetChild(2).GetComponent<Text>().text = "出战中";
                 entry.gameObject.GetComponent<Button>().onClick.AddListener(delegate
@@ -645,7 +645,7 @@ public partial class ShowUI : MonoBehaviour
                 GameObject prefab = (GameObject)Resources.Load("Item", typeof(GameObject));
                 GameObject entry = Instantiate(prefab, haha.transform.GetChild(1).GetChild(0));
                 entry.name = string.Empty + WhatItem(WhatAction.Instance.trades[i]);
-                entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatAction.Instance.trades[i], typeof(Sprite));
+                entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatItem(WhatAction.Instance.trades[i]), typeof(Sprite));
                 entry.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[WhatItem(WhatAction.Instance.trades[i])].GetRarity + ">" + Cards.Instance.m_item[WhatItem(WhatAction.Instance.trades[i])].GetName + "</color>";
                 entry.transform.GetChild(2).GetComponent<Text>().text = string.Empty;
                 entry.gameObject.GetComponent<Button>().onClick.AddListener(delegate
@@ -695,7 +695,7 @@ public partial class ShowUI : MonoBehaviour
                 GameObject entry = Instantiate(prefab, haha.transform.GetChild(1).GetChild(0));
                 entry.name = "item1";
                 it1 = Cards.Instance.m_npc[WhatAction.Instance.npcname].item1;
-                entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + Cards.Instance.m_npc[WhatAction.Instance.npcname].item1, typeof(Sprite));
+                entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item1), typeof(Sprite));
                 entry.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item1)].GetRarity + ">" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item1)].GetName + "</color>";
                 entry.transform.GetChild(2).GetComponent<Text>().text = string.Empty + Cards.Instance.m_npc[WhatAction.Instance.npcname].itemnum1;
                 entry.gameObject.GetComponent<Button>().onClick.AddListener(delegate
@@ -709,7 +709,7 @@ public partial class ShowUI : MonoBehaviour
                 GameObject entry = Instantiate(prefab, haha.transform.GetChild(1).GetChild(0));
                 entry.name = "item2";
                 it2 = Cards.Instance.m_npc[WhatAction.Instance.npcname].item2;
-                entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + Cards.Instance.m_npc[WhatAction.Instance.npcname].item2, typeof(Sprite));
+                entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item2), typeof(Sprite));
                 entry.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item2)].GetRarity + ">" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item2)].GetName + "</color>";
                 entry.transform.GetChild(2).GetComponent<Text>().text = string.Empty + Cards.Instance.m_npc[WhatAction.Instance.npcname].itemnum2;
                 entry.gameObject.GetComponent<Button>().onClick.AddListener(delegate
