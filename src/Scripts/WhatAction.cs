@@ -865,9 +865,9 @@ public partial class WhatAction : MonoBehaviour {
       Cards.Instance.m_item[int.Parse(ItemName)].GetNum -= (int) GameManager.Instance.PanelSell.transform.GetChild(1).GetComponent<Slider>().value;
     } else if (MapKind == 4) { //装备
       int id = int.Parse(ItemName);
-      if (id == Cards.Instance.m_character[WHO].weapon || id == Cards.Instance.m_character[WHO].head ||
-          id == Cards.Instance.m_character[WHO].cloth || id == Cards.Instance.m_character[WHO].hands ||
-          id == Cards.Instance.m_character[WHO].pants || id == Cards.Instance.m_character[WHO].shoes) {
+      if (Cards.Instance.m_character.Exists(c => id == c.weapon || id == c.head ||
+          id == c.cloth || id == c.hands ||
+          id == c.pants || id == c.shoes)) {
         Cards.Instance.InfoShow("此物品正在装备，无法出售！");
       } else {
         for (int i = 0; i < Cards.Instance.m_character.Count; i++) {
@@ -913,11 +913,10 @@ public partial class WhatAction : MonoBehaviour {
   public void DropConfim() {
     if (MapKind == 0) {
       if (GameManager.Instance.PanelDrop.transform.GetChild(1).GetComponent<InputField>().text != string.Empty) {
-        if (int.Parse(GameManager.Instance.PanelDrop.transform.GetChild(1).GetComponent<InputField>().text) > 0 &&
-            Cards.Instance.m_item[int.Parse(ItemName)].GetNum -
-            int.Parse(GameManager.Instance.PanelDrop.transform.GetChild(1).GetComponent<InputField>().text) >= 0) {
-          Cards.Instance.m_item[int.Parse(ItemName)].GetNum -=
-            int.Parse(GameManager.Instance.PanelDrop.transform.GetChild(1).GetComponent<InputField>().text);
+        int n;
+        if (int.TryParse(GameManager.Instance.PanelDrop.transform.GetChild(1).GetComponent<InputField>().text, out n) && n > 0 &&
+            Cards.Instance.m_item[int.Parse(ItemName)].GetNum - n >= 0) {
+          Cards.Instance.m_item[int.Parse(ItemName)].GetNum -= n;
           GameManager.Instance.DropShow();
           ShowUI.Instance.CreateItem(ShowUI.Instance.presentpanel);
         } else {
@@ -928,9 +927,9 @@ public partial class WhatAction : MonoBehaviour {
       }
     } else if (MapKind == 4) { //装备
       int id = int.Parse(ItemName);
-      if (id == Cards.Instance.m_character[WHO].weapon || id == Cards.Instance.m_character[WHO].head ||
-          id == Cards.Instance.m_character[WHO].cloth || id == Cards.Instance.m_character[WHO].hands ||
-          id == Cards.Instance.m_character[WHO].pants || id == Cards.Instance.m_character[WHO].shoes) {
+      if (Cards.Instance.m_character.Exists(c => id == c.weapon || id == c.head ||
+          id == c.cloth || id == c.hands ||
+          id == c.pants || id == c.shoes)) {
         Cards.Instance.InfoShow("此物品正在装备，无法丢弃！");
       } else {
         for (int i = 0; i < Cards.Instance.m_character.Count; i++) {
@@ -1244,7 +1243,7 @@ public partial class WhatAction : MonoBehaviour {
       Cards.Instance.m_character[int.Parse(ItemName)].GetInternal += up1;
       Cards.Instance.m_character[int.Parse(ItemName)].GetStrength += up2;
       Cards.Instance.m_character[int.Parse(ItemName)].GetForce += up2;
-      if (Cards.Instance.m_character[int.Parse(ItemName)].GetLevel % 5 == 0) {
+      if (Cards.Instance.m_character[int.Parse(ItemName)].GetLevel % up3 == 0) {
         Cards.Instance.m_character[int.Parse(ItemName)].GetSpeed += 1;
       }
       PracticeAction();

@@ -52,6 +52,9 @@ public class CharacterTests
         Assert.Equal((2, 580, 280, 20, 600), (hero.m_level, hero.m_lifelimit, hero.m_internallimit, hero.m_strength, Cards.Instance.MyMoney));
         Assert.Contains("金钱不足！", game.Play("call WhatAction PracticeConfim"));
         Assert.Equal(2, hero.m_level);
+        Cards.Instance.MyMoney = 999999;
+        for (int l = 2; l < 10; l++) game.Play("call WhatAction PracticeConfim");
+        Assert.Equal((10, 11), (hero.m_level, hero.m_speed));
     }
 
     [Fact]

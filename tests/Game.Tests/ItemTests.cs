@@ -136,6 +136,12 @@ public class ItemTests
         game.Play("call ShowUI CreateItem 帽子", "click ShowUI.Equip[0]/1/0/1", "call WhatAction SellAction", "call WhatAction SellConfim");
         Assert.Equal(("草帽", 100), (Assert.Single(Cards.Instance.myequip).m_name, Cards.Instance.MyMoney));
         Assert.Equal(0, Cards.Instance.m_character[0].head);
+        // 没出战的角色穿着的也不能卖、不能丢
+        Cards.Instance.m_character[1].piece = 10;
+        game.Play("call ShowUI OpenCharacter", "click ShowUI.CP[0]/1/0/1", "call WhatAction PrepareAction", "call ShowUI OpenEquipment", "click ShowUI.Equip[0]/1/0/0");
+        Assert.Contains("此物品正在装备，无法出售！", game.Play("call WhatAction SellAction", "call WhatAction SellConfim"));
+        Assert.Contains("此物品正在装备，无法丢弃！", game.Play("call WhatAction DropAction", "call WhatAction DropConfim"));
+        Assert.Single(Cards.Instance.myequip);
     }
 
     [Fact]

@@ -960,8 +960,8 @@ public class WhatAction : MonoBehaviour {
         else if (MapKind == 4)
         {
             int j = int.Parse(ItemName);
-            if (j == Cards.Instance.m_character[WHO].weapon || j == Cards.Instance.m_character[WHO].head || j == Cards.Instance.m_character[WHO].cloth
-                    || j == Cards.Instance.m_character[WHO].hands || j == Cards.Instance.m_character[WHO].pants || j == Cards.Instance.m_character[WHO].shoes)
+            if (Cards.Instance.m_character.Exists(c => j == c.weapon || j == c.head || j == c.cloth
+                    || j == c.hands || j == c.pants || j == c.shoes))
             {
                 Cards.Instance.InfoShow("此物品正在装备，无法出售！");
             }
@@ -1020,10 +1020,10 @@ public class WhatAction : MonoBehaviour {
         {
             if (GameManager.Instance.PanelDrop.transform.GetChild(1).GetComponent<InputField>().text != string.Empty)
             {
-                if (int.Parse(GameManager.Instance.PanelDrop.transform.GetChild(1).GetComponent<InputField>().text) > 0 && Cards.Instance.m_item[int.Parse(ItemName)].GetNum -
-                    int.Parse(GameManager.Instance.PanelDrop.transform.GetChild(1).GetComponent<InputField>().text) >= 0)
+                int n;
+                if (int.TryParse(GameManager.Instance.PanelDrop.transform.GetChild(1).GetComponent<InputField>().text, out n) && n > 0 && Cards.Instance.m_item[int.Parse(ItemName)].GetNum - n >= 0)
                 {
-                    Cards.Instance.m_item[int.Parse(ItemName)].GetNum -= int.Parse(GameManager.Instance.PanelDrop.transform.GetChild(1).GetComponent<InputField>().text);
+                    Cards.Instance.m_item[int.Parse(ItemName)].GetNum -= n;
                     GameManager.Instance.DropShow();
                     ShowUI.Instance.CreateItem(ShowUI.Instance.presentpanel);
                 }
@@ -1040,8 +1040,8 @@ public class WhatAction : MonoBehaviour {
         else if (MapKind == 4)
         {
             int j = int.Parse(ItemName);
-            if (j == Cards.Instance.m_character[WHO].weapon || j == Cards.Instance.m_character[WHO].head || j == Cards.Instance.m_character[WHO].cloth
-                    || j == Cards.Instance.m_character[WHO].hands || j == Cards.Instance.m_character[WHO].pants || j == Cards.Instance.m_character[WHO].shoes)
+            if (Cards.Instance.m_character.Exists(c => j == c.weapon || j == c.head || j == c.cloth
+                    || j == c.hands || j == c.pants || j == c.shoes))
             {
                 Cards.Instance.InfoShow("此物品正在装备，无法丢弃！");
             }
@@ -1335,7 +1335,7 @@ public class WhatAction : MonoBehaviour {
             Cards.Instance.m_character[int.Parse(ItemName)].GetInternal += up1;
             Cards.Instance.m_character[int.Parse(ItemName)].GetStrength += up2;
             Cards.Instance.m_character[int.Parse(ItemName)].GetForce += up2;
-            if (Cards.Instance.m_character[int.Parse(ItemName)].GetLevel % 5 == 0)
+            if (Cards.Instance.m_character[int.Parse(ItemName)].GetLevel % up3 == 0)
             {
                 Cards.Instance.m_character[int.Parse(ItemName)].GetSpeed += 1;
             }
