@@ -4,6 +4,8 @@ using UnityEngine.UI;
 
 public partial class Battle : MonoBehaviour
 {
+    private int mlastdemage;
+    private int ylastdemage;
     private void Awake()
     {
         Instance = this;
@@ -64,6 +66,7 @@ public partial class Battle : MonoBehaviour
                 mmaxdemage = mdemage;
             }
             mtotaldemage += (int)mdemage;
+            mlastdemage = (int)mdemage;
             mdemage = 0;
         }
     }
@@ -77,6 +80,7 @@ public partial class Battle : MonoBehaviour
                 ymaxdemage = ydemage;
             }
             ytotaldemage += (int)ydemage;
+            ylastdemage = (int)ydemage;
             ydemage = 0;
         }
     }
@@ -454,7 +458,7 @@ public partial class Battle : MonoBehaviour
         }
         if (mpositive["work"] > 0)
         {
-            mscore += (int)(m_health * 0.01f * mpositive["work"]);
+            mscore += (int)(m_score * 0.01f * mpositive["work"]);
             mpositive["work"]--;            
         }
         if (ynegative["weak"] > 0)
@@ -745,7 +749,14 @@ public partial class Battle : MonoBehaviour
                     } break;
                 case "妙手空空": int money = Random.Range(ylevel* Mathf.Clamp(Random.Range(1, ylevel / 15), 1, 3), ylevel * 5);
                     BMUpdate("偷到了" + money + "金钱");
-                    Cards.Instance.MyMoney += money;
+                    if (who == "我")
+                    {
+                        Cards.Instance.MyMoney += money;
+                    }
+                    else if (who == "你")
+                    {
+                        Cards.Instance.MyMoney -= money;
+                    }
                     break;
                 case "轩辕剑法":
                     {
@@ -962,11 +973,18 @@ public partial class Battle : MonoBehaviour
                     } break;
                 case "玉树临风":  
                     {
-                        if(Random.Range(0,1f)<0.4f+ Cards.Instance.m_character[WhatAction.Instance.WHO].GetAttraction/500)
+                        if(Random.Range(0,1f)<0.4f+ (who == "我" ? Cards.Instance.m_character[WhatAction.Instance.WHO].GetAttraction/500 : 0))
                         {
                             for (int i = 0; i < 2; i++)
                             {
-                                mpositive[goodstate[Random.Range(0, goodstate.Length)]] += Random.Range(2, 5);
+                                if (who == "我")
+                                {
+                                    mpositive[goodstate[Random.Range(0, goodstate.Length)]] += Random.Range(2, 5);
+                                }
+                                else
+                                {
+                                    ypositive[goodstate[Random.Range(0, goodstate.Length)]] += Random.Range(2, 5);
+                                }
                             }
                         }                        
                     }break;
@@ -974,7 +992,7 @@ public partial class Battle : MonoBehaviour
                     {
                         if(Random.Range(0,1f)< 0.5f+ Cards.Instance.m_character[WhatAction.Instance.WHO].m_speed/500)
                         {
-                            AddState(w, "加速", 1f, Random.Range(3, 6));
+                            AddState(w, "神行", 1f, Random.Range(3, 6));
                         }                        
                     }break;
                 case "停滞不前": AddState(nw, "减速", 1f, 3); break;
@@ -1024,7 +1042,14 @@ public partial class Battle : MonoBehaviour
                     } break;
                 case "传火":
                     {
-                        mhealth -= 500f;
+                        if (who == "我")
+                        {
+                            mhealth -= 500f;
+                        }
+                        else if (who == "你")
+                        {
+                            yhealth -= 500f;
+                        }
                         AddState(w, "蓄力", 1f, 3);
                         AddState(w, "精准", 1f, 3);
                     } 
@@ -1069,7 +1094,14 @@ public partial class Battle : MonoBehaviour
                     break;
                 case "斗转星移":
                     {
-                        CalculateMDemage(ydemage * 2);
+                        if (who == "我")
+                        {
+                            CalculateMDemage(ylastdemage * 2);
+                        }
+                        else if (who == "你")
+                        {
+                            CalculateYDemage(mlastdemage * 2);
+                        }
                     } break;
                 case "吃饱喝足":
                     {
@@ -1257,7 +1289,7 @@ public partial class Battle : MonoBehaviour
         }
         if (ypositive["work"] > 0)
         {
-            yscore += (int)(y_health * 0.01f * ypositive["work"]);
+            yscore += (int)(y_score * 0.01f * ypositive["work"]);
             ypositive["work"]--;            
         }
         if (mnegative["weak"] > 0)
@@ -1604,6 +1636,7 @@ public partial class Battle : MonoBehaviour
             mspeed = m_speed;
             mcritmulti = 1;
             ycritmulti = 1;
+            mpspeed = 1;
             PassiveSkill();
             //你的属性
             yattack = y_attack;
@@ -1669,23 +1702,17 @@ public partial class Battle : MonoBehaviour
                 }
                 else
                 {
-                    if (mnegative["dizzy"] > 0)
+                    if (mnegative["dizzy"] > 0 && Random.Range(0, 1f) < 0.01f * mnegative["dizzy"])
                     {
-                        if (Random.Range(0, 1f) < 0.01f * mnegative["dizzy"])
-                        {
-                            BMUpdate(cmname() + "触发晕眩！");
-                        }
+                        BMUpdate(cmname() + "触发晕眩！");
                         MyS();
                         PetAction();
                         mSlider.value = 0;
                         return;
                     }
-                    else if (mnegative["confuse"] > 0)
+                    else if (mnegative["confuse"] > 0 && Random.Range(0, 1f) < 0.01f * mnegative["confuse"])
                     {
-                        if (Random.Range(0, 1f) < 0.01f * mnegative["confuse"])
-                        {
-                            CalculateYDemage(mnattack());
-                        }
+                        CalculateYDemage(mnattack());
                         BMUpdate(cmname() + "触发迷惑！");
                         MyS();
                         PetAction();
@@ -2255,33 +2282,45 @@ public partial class Battle : MonoBehaviour
         {
             z1 = equip_lime;
         }
+        else if(ylevel - 5 < 10)
+        {
+            z1 = equip_cyan;
+        }
+        else if(ylevel - 5 < 15)
+        {
+            z1 = equip_purple;
+        }
+        else
+        {
+            z1 = equip_red;
+        }
 
         for(int i=0;i<n;i++)
         {
             float z = Random.Range(0, 1f);
-            if (z < (0.5f + m))
+            if (z < (0.01f + m))
             {
-                MyDialogue.Instance.CreateReward("装备", z1[Random.Range(0, Random.Range(4, 6))], "white");
+                MyDialogue.Instance.CreateReward("装备", z1[Random.Range(0, Random.Range(4, 6))], "orange");
             }
-            else if (z < (0.3f + m))
+            else if (z < (0.05f + m))
             {
-                MyDialogue.Instance.CreateReward("装备", z1[Random.Range(0, Random.Range(4, 6))], "lime");
-            }
-            else if (z < (0.2f + m))
-            {
-                MyDialogue.Instance.CreateReward("装备", z1[Random.Range(0, Random.Range(4, 6))],"cyan");
+                MyDialogue.Instance.CreateReward("装备", z1[Random.Range(0, Random.Range(4, 6))], "red");
             }
             else if (z < (0.1f + m))
             {
                 MyDialogue.Instance.CreateReward("装备", z1[Random.Range(0, Random.Range(4, 6))],"purple");
             }
-            else if (z < (0.05f + m))
+            else if (z < (0.2f + m))
             {
-                MyDialogue.Instance.CreateReward("装备", z1[Random.Range(0, Random.Range(4, 6))],"red");
+                MyDialogue.Instance.CreateReward("装备", z1[Random.Range(0, Random.Range(4, 6))],"cyan");
             }
-            else if (z < (0.01f + m))
+            else if (z < (0.3f + m))
             {
-                MyDialogue.Instance.CreateReward("装备", z1[Random.Range(0, Random.Range(4, 6))], "orange");
+                MyDialogue.Instance.CreateReward("装备", z1[Random.Range(0, Random.Range(4, 6))],"lime");
+            }
+            else if (z < (0.5f + m))
+            {
+                MyDialogue.Instance.CreateReward("装备", z1[Random.Range(0, Random.Range(4, 6))], "white");
             }
         }       
         resultPanel.transform.GetChild(1).gameObject.SetActive(false);

@@ -165,6 +165,30 @@ public class BattleTests
     }
 
     [Fact]
+    public void CounterSpeedUpSelfStunAndFocusDoWhatTheirSkillsSay()
+    {
+        var game = TestGame.NewGame();
+        foreach (string s in new[] { "斗转星移", "动若脱兔", "百变十三式", "聚精会神（初级）" }) Hero.skills.Add(s);
+        Hero.GetLLimit = Hero.GetILimit = 5000;
+        Hero.GetLife = Hero.GetInternal = 5000;
+        for (int i = 0; i < 10; i++) game.Play("vars 0 澡堂小混混", "call MyDialogue ChangeBattle", "wait 0.02");
+        float before = B.yhealth;
+        Act(game, "call ShowUI OpenBattleSkill", "click ShowUI.BattleSkill/0/0/0", "call Battle UseSkill");
+        Assert.True(before - B.yhealth >= 10);
+        // 十场战斗后聚精会神仍只让内力恢复快两成
+        Act(game, "wait 0.02");
+        Assert.True(float.Parse(B.myscore.text.Substring(3).Split('/')[0]) <= 4983);
+        var speedy = B.mGoodState.transform.GetChild(6).gameObject;
+        for (int i = 0; i < 15 && !speedy.activeInHierarchy; i++)
+            Act(game, "call ShowUI OpenBattleSkill", "click ShowUI.BattleSkill/0/0/1", "call Battle UseSkill");
+        Assert.True(speedy.activeInHierarchy);
+        // 晕眩没触发时照常轮到自己
+        Act(game, "call ShowUI OpenBattleSkill", "click ShowUI.BattleSkill/0/0/2", "call Battle UseSkill");
+        game.Play("wait 4");
+        Assert.True(B.mSlider.value >= B.mSlider.maxValue || B.BattleMsg.text.Contains("触发晕眩"));
+    }
+
+    [Fact]
     public void TheDeployedPetActsAfterThePlayer()
     {
         var game = TestGame.NewGame();

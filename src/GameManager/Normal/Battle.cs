@@ -8,6 +8,8 @@ public class Battle : MonoBehaviour
     private int ytotaldemage;
     private int mmaxdemage;
     private int ymaxdemage;
+    private int mlastdemage;
+    private int ylastdemage;
 
     public int success;
     public int fail;
@@ -150,6 +152,7 @@ public class Battle : MonoBehaviour
             if (mdemage > mmaxdemage)
                 mmaxdemage = mdemage;
             mtotaldemage += mdemage;
+            mlastdemage = mdemage;
             mdemage = 0;
         }
     }
@@ -160,6 +163,7 @@ public class Battle : MonoBehaviour
             if (ydemage > ymaxdemage)
                 ymaxdemage = ydemage;
             ytotaldemage += ydemage;
+            ylastdemage = ydemage;
             ydemage = 0;
         }
     }
@@ -326,7 +330,7 @@ public class Battle : MonoBehaviour
                         if (who == "我")
                             mpositive["cure"] += last;
                         else
-                            mpositive["cure"] += last;
+                            ypositive["cure"] += last;
                     }
                     break;
                 case "运功":
@@ -334,7 +338,7 @@ public class Battle : MonoBehaviour
                         if (who == "我")
                             mpositive["work"] += last;
                         else
-                            mpositive["work"] += last;
+                            ypositive["work"] += last;
                     }
                     break;
                 case "蓄力":
@@ -342,7 +346,7 @@ public class Battle : MonoBehaviour
                         if (who == "我")
                             mpositive["store"] += last;
                         else
-                            mpositive["store"] += last;
+                            ypositive["store"] += last;
                     }
                     break;
                 case "坚固":
@@ -350,7 +354,7 @@ public class Battle : MonoBehaviour
                         if (who == "我")
                             mpositive["hard"] += last;
                         else
-                            mpositive["hard"]+= last;
+                            ypositive["hard"]+= last;
                     }
                     break;
                 case "精准":
@@ -358,7 +362,7 @@ public class Battle : MonoBehaviour
                         if (who == "我")
                             mpositive["accurate"] += last;
                         else
-                            mpositive["accurate"] += last;
+                            ypositive["accurate"] += last;
                     }
                     break;
                 case "隐身":
@@ -366,7 +370,7 @@ public class Battle : MonoBehaviour
                         if (who == "我")
                             mpositive["invisible"] += last;
                         else
-                            mpositive["invisible"] += last;
+                            ypositive["invisible"] += last;
                     }
                     break;
                 case "神行":
@@ -374,7 +378,7 @@ public class Battle : MonoBehaviour
                         if (who == "我")
                             mpositive["speedy"] += last;
                         else
-                            mpositive["speedy"] += last;
+                            ypositive["speedy"] += last;
                     }
                     break;
             }
@@ -530,7 +534,7 @@ public class Battle : MonoBehaviour
         }
         if (mpositive["work"] > 0)
         {
-            mscore += (int)(m_health * 0.01f * mpositive["work"]);
+            mscore += (int)(m_score * 0.01f * mpositive["work"]);
             mpositive["work"] -= 1;
         }
         if (ynegative["weak"] > 0)
@@ -863,7 +867,10 @@ public class Battle : MonoBehaviour
                 {
                     int moneyreward = Random.Range(ylevel * Mathf.Clamp(Random.Range(1, ylevel / 15), 1, 3), ylevel * 5);
                     BMUpdate("偷到了" + moneyreward + "金钱");
-                    Cards.Instance.MyMoney += moneyreward;
+                    if (who == "我")
+                        Cards.Instance.MyMoney += moneyreward;
+                    else if (who == "你")
+                        Cards.Instance.MyMoney -= moneyreward;
                 }
                 break;
             case "轩辕剑法":
@@ -1110,12 +1117,15 @@ public class Battle : MonoBehaviour
                 break;
             case "玉树临风":
                 {
-                    if(Random.Range(0.0f,1.0f)<0.4f+Cards.Instance.m_character[WhatAction.Instance.WHO].GetAttraction/500)
+                    if(Random.Range(0.0f,1.0f)<0.4f+(who == "我" ? Cards.Instance.m_character[WhatAction.Instance.WHO].GetAttraction/500 : 0))
                     {
                         for(int i=0;i<2;i++)
                         {
 							string temp = goodstate[Random.Range(0,goodstate.Length)];
-                            mpositive[temp] += Random.Range(2, 5);
+                            if (who == "我")
+                                mpositive[temp] += Random.Range(2, 5);
+                            else
+                                ypositive[temp] += Random.Range(2, 5);
                         }
                     }
                 }
@@ -1124,7 +1134,7 @@ public class Battle : MonoBehaviour
                 {
                     if(Random.Range(0.0f,1.0f)<0.5f+Cards.Instance.m_character[WhatAction.Instance.WHO].m_speed/500)
                     {
-                        this.AddState(a, "加速", 1f, Random.Range(3, 6));
+                        this.AddState(a, "神行", 1f, Random.Range(3, 6));
                     }
                 }
                 break;
@@ -1193,7 +1203,10 @@ public class Battle : MonoBehaviour
                 break;
             case "传火":
                 {
-                   mhealth -= 500;
+                    if (who == "我")
+                        mhealth -= 500;
+                    else if (who == "你")
+                        yhealth -= 500;
                     this.AddState(a, "蓄力", 1f, 3);
                     this.AddState(a, "精准", 1f, 3);
                 }
@@ -1248,7 +1261,10 @@ public class Battle : MonoBehaviour
                 break;
             case "斗转星移":
                 {
-                    CalculateMDemage(ydemage*2);
+                    if (who == "我")
+                        CalculateMDemage(ylastdemage*2);
+                    else if (who == "你")
+                        CalculateYDemage(mlastdemage*2);
                 }
                 break;
             case "吃饱喝足":
@@ -1477,7 +1493,7 @@ public class Battle : MonoBehaviour
         }
         if (ypositive["work"] > 0)
         {
-            yscore += (int)(y_health * 0.01f * ypositive["work"]);
+            yscore += (int)(y_score * 0.01f * ypositive["work"]);
             ypositive["work"] -= 1;
         }
         if (mnegative["weak"] > 0)
@@ -1815,6 +1831,7 @@ public class Battle : MonoBehaviour
             mspeed = m_speed;
             mcritmulti = 1;
             ycritmulti = 1;
+            mpspeed = 1;
             PassiveSkill();
             yattack = y_attack;
             ydefense = y_defense;
@@ -1875,23 +1892,17 @@ public class Battle : MonoBehaviour
 
                 else
                 {
-                    if (mnegative["dizzy"] > 0)
+                    if (mnegative["dizzy"] > 0 && Random.Range(0.0f,1.0f)<0.01f*mnegative["dizzy"])
 					{
-						if(Random.Range(0.0f,1.0f)<0.01f*mnegative["dizzy"])
-                        {
-							BMUpdate(cmname() + "触发晕眩！");
-						}
+						BMUpdate(cmname() + "触发晕眩！");
 						MyS();
 						PetAction();
 						mSlider.value = 0;
 						return;
 					}
-					else if (mnegative["confuse"] > 0)
+					else if (mnegative["confuse"] > 0 && Random.Range(0.0f, 1.0f) < 0.01f * mnegative["confuse"])
 					{
-                        if (Random.Range(0.0f, 1.0f) < 0.01f * mnegative["confuse"])
-                        {
-                            CalculateYDemage(mnattack());
-                        }
+                        CalculateYDemage(mnattack());
 						BMUpdate(cmname() + "触发迷惑！");
 						MyS();
 						PetAction();
@@ -2419,6 +2430,12 @@ public class Battle : MonoBehaviour
             temp2 = helm;
         else if (ylevel - 5 < 5)
             temp2 = helmitem;
+        else if (ylevel - 5 < 10)
+            temp2 = helmsilver;
+        else if (ylevel - 5 < 15)
+            temp2 = helmgold;
+        else
+            temp2 = helmspecial;
         for (int i = 0; i < time; i++)
         {
             float rate = Random.Range(0, 1.0f);
