@@ -212,6 +212,7 @@ public partial class Cards : MonoBehaviour
         get { return _myfame; }
         set
         {
+            value = Mathf.Clamp(value, 0, 5000);
             if (value < _myfame)
             {
                 InfoShow("你的声望降低了" + (_myfame - value) + "点");
@@ -500,8 +501,8 @@ public partial class Cards : MonoBehaviour
         GameManager.Instance.day = m_data[0].m_gameday;
         MyMoney = m_data[0].m_money;
         MyName = m_data[0].m_name;
-        MyGood = m_data[0].m_good;
-        MyFame = m_data[0].m_fame;
+        _mygood = m_data[0].m_good;
+        _myfame = m_data[0].m_fame;
         MyDialogue.Instance.stealbooks = m_data[0].stealbooks;//取值加载
         MyDialogue.Instance.m_player.SetStandardText(MyName);//设置玩家名字
         InfoShow("读档成功！");
@@ -637,6 +638,7 @@ public partial class Cards : MonoBehaviour
                     seed = new int[4] { 2, 6, 7, 8 };
                     break;
                 case "近战":// 1 3 5 6 8
+                case "特殊":
                     seed = new int[5] { 1, 3, 5, 6, 8 };
                     break;
                 case "远程"://2 4 5 7 8

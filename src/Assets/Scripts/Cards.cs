@@ -102,6 +102,7 @@ public class Cards : MonoBehaviour
 
         set
         {
+            value = Mathf.Clamp(value, 0, 5000);
             if (value < _myfame)
             {
                 InfoShow("你的声望降低了" + (_myfame - value) + "点");
@@ -624,8 +625,8 @@ public class Cards : MonoBehaviour
         GameManager.Instance.day = m_data[0].m_gameday;
         MyMoney = m_data[0].m_money;
         MyName = m_data[0].m_name;
-        MyGood = m_data[0].m_good;
-        MyFame = m_data[0].m_fame;
+        _mygood = m_data[0].m_good;
+        _myfame = m_data[0].m_fame;
         MyDialogue.Instance.stealbooks = m_data[0].stealbooks;
         MyDialogue.Instance.m_player.SetStandardText(MyName);
 
@@ -777,6 +778,7 @@ public class Cards : MonoBehaviour
                     seed = new int[] { 2, 6, 7, 8 };//魔力，速度，力量，魅力
                     break;
                 case "近战":
+                case "特殊":
                     seed = new int[] { 1, 3, 5, 6, 8 };
                     break;
                 case "远程":
@@ -1084,6 +1086,7 @@ public class Cards : MonoBehaviour
                     seed = new int[] { 2, 6, 7, 8 };//魔力，速度，力量，魅力
                     break;
                 case "近战":
+                case "特殊":
                     seed = new int[] { 1, 3, 5, 6, 8 };
                     break;
                 case "远程":
