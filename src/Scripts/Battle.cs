@@ -100,16 +100,16 @@ public partial class Battle : MonoBehaviour
         }        
     }
     //我的伤害
-    void CalculateMDemage(float a)
+    void CalculateMDemage(float attack)
     {
         if (Random.Range(0, 1f) < 0.05f + mcritmulti)
         {
-            mdemage = (int)(a * 1.5f - ydefense * 0.75f * Random.Range(0.8f, 1f));
+            mdemage = (int)(attack * 1.5f - ydefense * 0.75f * Random.Range(0.8f, 1f));
             mCrit.SetActive(true);
         }
         else
         {
-            mdemage = (int)(a - ydefense * 0.75f* Random.Range(0.8f, 1f));
+            mdemage = (int)(attack - ydefense * 0.75f* Random.Range(0.8f, 1f));
         }
         if (mdemage < 1)
         {
@@ -127,16 +127,16 @@ public partial class Battle : MonoBehaviour
         CheckMDemage();
     }
     //你的伤害
-    void CalculateYDemage(float a)
+    void CalculateYDemage(float attack)
     {
         if (Random.Range(0, 1f) < 0.05f + ycritmulti)
         {
-            ydemage = (int)(a * 1.5f - mdefense * Random.Range(0.8f, 1f));
+            ydemage = (int)(attack * 1.5f - mdefense * Random.Range(0.8f, 1f));
             yCrit.SetActive(true);
         }
         else
         {
-            ydemage = (int)(a - mdefense * Random.Range(0.8f, 1f));
+            ydemage = (int)(attack - mdefense * Random.Range(0.8f, 1f));
         }
         if (ydemage < 1)
         {
@@ -169,16 +169,16 @@ public partial class Battle : MonoBehaviour
     }
 
     //宠物伤害
-    void CalculatePDemage(float a)
+    void CalculatePDemage(float attack)
     {
         if (Random.Range(0, 100) < 5)
         {
-            pdemage = (int)(a * 1.5f - ydefense * Random.Range(0.8f, 1f));
+            pdemage = (int)(attack * 1.5f - ydefense * Random.Range(0.8f, 1f));
             pCrit.SetActive(true);
         }
         else
         {
-            pdemage = (int)(a - ydefense * Random.Range(0.8f, 1f));
+            pdemage = (int)(attack - ydefense * Random.Range(0.8f, 1f));
         }
         if (pdemage < 1)
         {
@@ -404,9 +404,9 @@ public partial class Battle : MonoBehaviour
             }
             else
             {
-                string a = Cards.Instance.mypet[whichpet()].m_skill;
-                BMUpdate(cpname() + "使用了" + a);
-                switch (a)
+                string skill = Cards.Instance.mypet[whichpet()].m_skill;
+                BMUpdate(cpname() + "使用了" + skill);
+                switch (skill)
                 {
                     case "<color=white>爪击</color>": for (int i = 0; i < 2; i++) { CalculatePDemage(pnattack()*0.6f); } break;
                     case "<color=lime>脚底生风</color>": AddState("我", "神行", 1f, Random.Range(3, Random.Range(3, 7))); break;
@@ -639,7 +639,7 @@ public partial class Battle : MonoBehaviour
         int num = 1;
         string w = string.Empty;
         string nw = string.Empty;
-        int x = Cards.Instance.m_skill[ShowUI.Instance.WhatSkill(name)].GetNeed;
+        int need = Cards.Instance.m_skill[ShowUI.Instance.WhatSkill(name)].GetNeed;
         float multi = Cards.Instance.m_skill[ShowUI.Instance.WhatSkill(name)].m_multi;
         if (who == "我")
         {
@@ -762,7 +762,7 @@ public partial class Battle : MonoBehaviour
                     {
                         if (WeaponCheck("轩辕剑"))
                         {
-                            x = (int)(x * 0.7f);
+                            need = (int)(need * 0.7f);
                             multi += 0.3f;
                         }
                     } break;
@@ -876,7 +876,7 @@ public partial class Battle : MonoBehaviour
                         }
                         if (WeaponCheck("碎月弓"))
                         {
-                            x = (int)(x * 0.1f);
+                            need = (int)(need * 0.1f);
                         }
                     } break;
                 case "一剑西来": AddState(nw, "流血", 1f, Random.Range(3, 5)); break;
@@ -1144,7 +1144,7 @@ public partial class Battle : MonoBehaviour
                 }
             }
             
-            mscore -= x;
+            mscore -= need;
         }
         else if (who == "你")
         {
@@ -1156,7 +1156,7 @@ public partial class Battle : MonoBehaviour
                 }
             }            
             
-            yscore -= x;
+            yscore -= need;
         }
         
     }
@@ -1337,14 +1337,14 @@ public partial class Battle : MonoBehaviour
     //你的动作
     void EnemyAction()
     {
-        bool a = true;        
+        bool normalattack = true;        
                
         if (ynegative["dizzy"] > 0)
         {
             if (Random.Range(0, 1f) < 0.01f * ynegative["dizzy"])
             {
                 BMUpdate(cyname() + "触发晕眩！");
-                a = false;
+                normalattack = false;
             }            
         }
         else if(ynegative["confuse"] > 0)
@@ -1353,27 +1353,27 @@ public partial class Battle : MonoBehaviour
             {
                 BMUpdate(cyname() + "触发迷惑！");
                 CalculateMDemage(ynattack());
-                a = false;
+                normalattack = false;
             }
         }
-        if (a)
+        if (normalattack)
         {
-            List<string> ys = new List<string>();
-            List<int> ys2 = new List<int>();
+            List<string> medicine = new List<string>();
+            List<int> skills = new List<int>();
             for (int i = 0; i < yskill.Count; i++)
             {
                 for (int j = 0; j < Cards.Instance.m_skill.Count; j++)
                 {
                     if ((yskill[i] == Cards.Instance.m_skill[j].m_name) && (Cards.Instance.m_skill[j].m_need <= yscore))
                     {
-                        ys2.Add(j);
+                        skills.Add(j);
                     }
                 }
             }
 
             if (yhealth > y_health / 3)
             {
-                if (ys2.Count > 0)
+                if (skills.Count > 0)
                 {
                 }
                 else
@@ -1384,13 +1384,13 @@ public partial class Battle : MonoBehaviour
             }
             else
             {
-                if (ys.Count > 0)
+                if (medicine.Count > 0)
                 {
-                    Medicine(ys[0], "你");
+                    Medicine(medicine[0], "你");
                 }
                 else
                 {
-                    if (ys2.Count > 0)
+                    if (skills.Count > 0)
                     {
                     }
                     else
@@ -1410,8 +1410,7 @@ public partial class Battle : MonoBehaviour
     {
         for (int i = 0; i < Cards.Instance.m_character[WhatAction.Instance.WHO].skills.Count; i++)
         {
-            string a = Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i];
-            switch (a)
+            switch (Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i])
             {
                 case "聚精会神（初级）":
                     {
@@ -1733,10 +1732,10 @@ public partial class Battle : MonoBehaviour
                 PassiveState();
                 AutoRestoreScore();
             }
-            myhealth.text = "生命：" + (float)mhealth + "/" + m_health;
-            myscore.text = "内力：" + (float)mscore + "/" + m_score;
-            youhealth.text = "生命：" + (float)yhealth + "/" + y_health;
-            youscore.text = "内力：" + (float)yscore + "/" + y_score;
+            myhealth.text = "生命：" + mhealth + "/" + m_health;
+            myscore.text = "内力：" + mscore + "/" + m_score;
+            youhealth.text = "生命：" + yhealth + "/" + y_health;
+            youscore.text = "内力：" + yscore + "/" + y_score;
             mHealth.value = mhealth;
             mScore.value = mscore;
             yHealth.value = yhealth;
@@ -1760,12 +1759,12 @@ public partial class Battle : MonoBehaviour
             }
             if (mhealth <= 0)
             {
-                isDefeat = false;
+                isWin = false;
                 battlestate = BattleState.FINISH;
             }
             else if (yhealth <= 0)
             {
-                isDefeat = true;
+                isWin = true;
                 battlestate = BattleState.FINISH;
             }
             if (mscore < 0)
@@ -2169,17 +2168,17 @@ public partial class Battle : MonoBehaviour
         {
             MyDialogue.Instance.CreateReward("物品", YName + "证明", string.Empty, 1);
         }
-        List<string> z = new List<string>();
+        List<string> medicine = new List<string>();
         for (int i = 0; i < Cards.Instance.m_item.Count; i++)
         {
             if (Cards.Instance.m_item[i].m_price <= 3000)
             {
-                z.Add(Cards.Instance.m_item[i].m_name);
+                medicine.Add(Cards.Instance.m_item[i].m_name);
             }
         }
         if (Random.Range(0, 1f) < 0.5f)
         {
-            MyDialogue.Instance.CreateReward("物品", z[Random.Range(0, z.Count)], string.Empty, Random.Range(1, 3));
+            MyDialogue.Instance.CreateReward("物品", medicine[Random.Range(0, medicine.Count)], string.Empty, Random.Range(1, 3));
         }
         #endregion
 
@@ -2297,28 +2296,28 @@ public partial class Battle : MonoBehaviour
 
         for(int i=0;i<n;i++)
         {
-            float z = Random.Range(0, 1f);
-            if (z < (0.01f + m))
+            float rate = Random.Range(0, 1f);
+            if (rate < (0.01f + m))
             {
                 MyDialogue.Instance.CreateReward("装备", z1[Random.Range(0, Random.Range(4, 6))], "orange");
             }
-            else if (z < (0.05f + m))
+            else if (rate < (0.05f + m))
             {
                 MyDialogue.Instance.CreateReward("装备", z1[Random.Range(0, Random.Range(4, 6))], "red");
             }
-            else if (z < (0.1f + m))
+            else if (rate < (0.1f + m))
             {
                 MyDialogue.Instance.CreateReward("装备", z1[Random.Range(0, Random.Range(4, 6))],"purple");
             }
-            else if (z < (0.2f + m))
+            else if (rate < (0.2f + m))
             {
                 MyDialogue.Instance.CreateReward("装备", z1[Random.Range(0, Random.Range(4, 6))],"cyan");
             }
-            else if (z < (0.3f + m))
+            else if (rate < (0.3f + m))
             {
                 MyDialogue.Instance.CreateReward("装备", z1[Random.Range(0, Random.Range(4, 6))],"lime");
             }
-            else if (z < (0.5f + m))
+            else if (rate < (0.5f + m))
             {
                 MyDialogue.Instance.CreateReward("装备", z1[Random.Range(0, Random.Range(4, 6))], "white");
             }
@@ -2333,7 +2332,7 @@ public partial class Battle : MonoBehaviour
         {
             resultPanel.SetActive(true);
             string a = string.Empty;
-            if (isDefeat == true)
+            if (isWin == true)
             {
                 success++;
                 a = "战斗胜利！\n<color=orange>获得金钱" + ymoney + "</color>";

@@ -89,7 +89,7 @@ public class Battle : MonoBehaviour
     public GameObject mDemage;
     public GameObject yDemage;
     public bool isPlot;
-    private bool isDefeat;
+    private bool isWin;
     float time1=0;
     float time2=0;
     public BattleState battlestate = BattleState.NULL;
@@ -697,7 +697,7 @@ public class Battle : MonoBehaviour
         string d = string.Empty;
 
         float demageMulti = 1;
-        int money = Cards.Instance.m_skill[ShowUI.Instance.WhatSkill(name)].GetNeed;
+        int need = Cards.Instance.m_skill[ShowUI.Instance.WhatSkill(name)].GetNeed;
         demageMulti = Cards.Instance.m_skill[ShowUI.Instance.WhatSkill(name)].m_multi;
 
         if (who == "我")
@@ -877,7 +877,7 @@ public class Battle : MonoBehaviour
                 {
                     if (WeaponCheck("轩辕剑"))
                     {
-                        money = (int)(money * 0.7f);
+                        need = (int)(need * 0.7f);
                         demageMulti += 0.3f;
                     }
                 }
@@ -995,7 +995,7 @@ public class Battle : MonoBehaviour
                     }
                     if (WeaponCheck("碎月弓"))
                     {
-                        money = (int)(money*0.1f);
+                        need = (int)(need*0.1f);
                     }
                 }
                 break;
@@ -1308,7 +1308,7 @@ public class Battle : MonoBehaviour
                     CalculateMDemage(mnattack()* demageMulti);
                 }
             }
-            mscore -= money;
+            mscore -= need;
         }
         else if (who == "你")
         {
@@ -1319,7 +1319,7 @@ public class Battle : MonoBehaviour
                     CalculateYDemage(ynattack() * demageMulti);
                 }
             }
-            yscore -= money;
+            yscore -= need;
         }
     }
     void Medicine(string name, string who)
@@ -1623,8 +1623,7 @@ public class Battle : MonoBehaviour
     {
         for (int i=0;i< Cards.Instance.m_character[WhatAction.Instance.WHO].skills.Count;i++)
         {
-            string temp=Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i];
-            switch(temp)
+            switch(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i])
             {
                 case "聚精会神（初级）":
                     {
@@ -1951,12 +1950,12 @@ public class Battle : MonoBehaviour
             }
             if (mhealth <= 0)
             {
-                isDefeat = false;
+                isWin = false;
                 battlestate = BattleState.FINISH;
             }
             else if (yhealth <= 0)
             {
-                isDefeat = true;
+                isWin = true;
                 battlestate = BattleState.FINISH;
   
             }
@@ -2472,7 +2471,7 @@ public class Battle : MonoBehaviour
         {
             resultPanel.SetActive(true);
             string a=string.Empty;
-            if (isDefeat)
+            if (isWin)
             {
                 success++;
                 a = "战斗胜利！"+"\n" + "<color=orange>获得金钱"+ymoney+"</color>";
