@@ -1257,24 +1257,24 @@ public partial class WhatAction : MonoBehaviour {
   /// </summary>
   public void SkillUse() {
     if (Cards.Instance.m_character[WHO].skills.Count < 10) {
-      bool inchip = true;
+      bool canuse = true;
       if (Cards.Instance.m_skill[int.Parse(ItemName)].m_limit == "无") {
-        inchip = true;
+        canuse = true;
       } else if (Cards.Instance.m_skill[int.Parse(ItemName)].m_limit == "电气系") {
         if (Cards.Instance.m_character[WHO].m_major != "电气系") {
-          inchip = false;
+          canuse = false;
         }
       } else if (Cards.Instance.m_skill[int.Parse(ItemName)].m_limit == "土木系") {
         if (Cards.Instance.m_character[WHO].m_major != "土木系") {
-          inchip = false;
+          canuse = false;
         }
       } else if (Cards.Instance.m_skill[int.Parse(ItemName)].m_limit == "女性角色") {
         if (ShowUI.Instance.WhatSex(WHO) != "Female") {
-          inchip = false;
+          canuse = false;
         }
       } else if (Cards.Instance.m_skill[int.Parse(ItemName)].m_limit == "男性角色") {
         if (ShowUI.Instance.WhatSex(WHO) != "Male") {
-          inchip = false;
+          canuse = false;
         }
       } else {
         string name = string.Empty;
@@ -1284,11 +1284,11 @@ public partial class WhatAction : MonoBehaviour {
           }
         }
         if (name != string.Empty && Cards.Instance.m_character[WHO].m_name != name) {
-          inchip = false;
+          canuse = false;
         }
       }
 
-      if (inchip) {
+      if (canuse) {
         Cards.Instance.m_character[WHO].skills.Add(Cards.Instance.m_skill[int.Parse(ItemName)].m_name);
         Cards.Instance.m_skill[int.Parse(ItemName)].GetNum -= 1;
       } else {
@@ -1954,17 +1954,17 @@ public partial class WhatAction : MonoBehaviour {
   }
   public void StealConfim() {
     Cards.Instance.MyGood -= 1;
-    float f = 0;
+    float prob = 0;
     if (ItemName == "item1") {
       if (Cards.Instance.m_item[ShowUI.Instance.WhatItem("作弊神器")].GetNum > 0) {
-        f = 100;
+        prob = 100;
       } else {
-        f = Mathf.Clamp(
+        prob = Mathf.Clamp(
           80 - Cards.Instance.m_item[ShowUI.Instance.WhatItem(ShowUI.Instance.it1)].GetPrice / 50f * 0.335f -
           UnityEngine.Random.Range(-3f, 9f), 1f, 80f);
       }
 
-      if (UnityEngine.Random.Range(0, 100) < f) {
+      if (UnityEngine.Random.Range(0, 100) < prob) {
         Cards.Instance.m_item[ShowUI.Instance.WhatItem(ShowUI.Instance.it1)].GetNum += 1;
         Cards.Instance.m_npc[npcname].itemnum1 -= 1;
         Cards.Instance.InfoShow("偷窃成功！");
@@ -1974,14 +1974,14 @@ public partial class WhatAction : MonoBehaviour {
       }
     } else {
       if (Cards.Instance.m_item[ShowUI.Instance.WhatItem("作弊神器")].GetNum > 0) {
-        f = 100;
+        prob = 100;
       } else {
-        f = Mathf.Clamp(
+        prob = Mathf.Clamp(
           80 - Cards.Instance.m_item[ShowUI.Instance.WhatItem(ShowUI.Instance.it2)].GetPrice / 50f * 0.335f -
           UnityEngine.Random.Range(-3f, 9f), 1f, 80f);
       }
 
-      if (UnityEngine.Random.Range(0, 100) < f) {
+      if (UnityEngine.Random.Range(0, 100) < prob) {
         Cards.Instance.m_item[ShowUI.Instance.WhatItem(ShowUI.Instance.it2)].GetNum += 1;
         Cards.Instance.m_npc[npcname].itemnum2 -= 1;
         if (Cards.Instance.m_npc[npcname].itemnum2 == 0) {

@@ -105,25 +105,25 @@ public class WhatAction : MonoBehaviour {
                     canuse = false;
                     return;
                 }
-                float a = 0;
+                float effect = 0;
                 switch (Cards.Instance.m_item[int.Parse(ItemName)].GetName)
                 {
                     case "骨头饼干":
-                        a = 0.1f;
+                        effect = 0.1f;
                         break;
                     case "袋装小鱼干":
-                        a = 0.15f;
+                        effect = 0.15f;
                         break;
                     case "罐装蜂蜜":
-                        a = 0.4f;
+                        effect = 0.4f;
                         break;
                     case "宠物零食":
-                        a = 0.6f;
+                        effect = 0.6f;
                         break;
                     default:
                         break;
                 }
-                Cards.Instance.mypet[Battle.Instance.whichpet()].GetHunger -= a;
+                Cards.Instance.mypet[Battle.Instance.whichpet()].GetHunger -= effect;
             }
             switch (Cards.Instance.m_item[int.Parse(ItemName)].GetName)
             {
@@ -521,9 +521,9 @@ public class WhatAction : MonoBehaviour {
 
     int rate;
     string petrarity;
-    IEnumerator CreatePet(string a, float b)//创建宠物
+    IEnumerator CreatePet(string a, float time)//创建宠物
     {
-        yield return new WaitForSeconds(b);
+        yield return new WaitForSeconds(time);
         string pet = string.Empty;
         switch (a)
         {
@@ -1108,11 +1108,11 @@ public class WhatAction : MonoBehaviour {
         Stats[2].text = "当前内力：" + Cards.Instance.m_character[WHO].GetInternal;
         Stats[3].text = "总内力：" + Cards.Instance.m_character[WHO].GetILimit + "（+<color=red>" + Cards.Instance.m_character[WHO].mpadd + "</color>）";
         Stats[4].text = "当前体质：" + Cards.Instance.m_character[WHO].GetStrength + "（+<color=red>" + Cards.Instance.m_character[WHO].stadd + "</color>）";
-        Stats[5].text = "当前力量：" + Cards.Instance.m_character[WHO].GetForce + "（+<color=red>" + Cards.Instance.m_character[WHO].foadd + "</color>）"; ;
+        Stats[5].text = "当前力量：" + Cards.Instance.m_character[WHO].GetForce + "（+<color=red>" + Cards.Instance.m_character[WHO].foadd + "</color>）";
         Stats[6].text = "当前攻击力：" + Cards.Instance.m_character[WHO].GetAttack + "（+<color=red>" + Cards.Instance.m_character[WHO].atadd + "</color>）";
         Stats[7].text = "当前防御力：" + Cards.Instance.m_character[WHO].GetDefense + "（+<color=red>" + Cards.Instance.m_character[WHO].deadd + "</color>）";
         Stats[8].text = "当前速度：" + Cards.Instance.m_character[WHO].GetSpeed + "（+<color=red>" + Cards.Instance.m_character[WHO].spadd + "</color>）";
-        Stats[9].text = "当前魅力：" + Cards.Instance.m_character[WHO].GetAttraction + "（+<color=red>" + Cards.Instance.m_character[WHO].attradd + "</color>）"; ;
+        Stats[9].text = "当前魅力：" + Cards.Instance.m_character[WHO].GetAttraction + "（+<color=red>" + Cards.Instance.m_character[WHO].attradd + "</color>）";
         Stats[10].text = "<color=green>饱腹</color>：" + Cards.Instance.m_character[WHO].GetBuff1 * 100 + "%                <color=green>暖胃</color>：" + Cards.Instance.m_character[WHO].GetBuff2 * 100 + "%";
         Stats[11].text = "<color=green>足劲</color>：" + Cards.Instance.m_character[WHO].GetBuff3 * 100 + "%                <color=green>焕发</color>：" + Cards.Instance.m_character[WHO].GetBuff4 * 100 + "%";
         Stats[12].text = "<color=green>醒神</color>：" + Cards.Instance.m_character[WHO].GetBuff5 * 100 + "%";
@@ -1729,29 +1729,29 @@ public class WhatAction : MonoBehaviour {
         {
             Battle.Instance.yskill.Add(Cards.Instance.m_npc[index].skill4);
         }
-        float a = 0, c = 0, d = 0;
+        float basemoney = 0, minmoney = 0, maxmoney = 0;
         switch (Cards.Instance.m_npc[index].m_rarity)
         {
             case "white":
-                a = 3f; c = -2f; d = 10f;
+                basemoney = 3f; minmoney = -2f; maxmoney = 10f;
                 break;
             case "lime":
-                a = 5f; c = -3f; d = 15f;
+                basemoney = 5f; minmoney = -3f; maxmoney = 15f;
                 break;
             case "cyan":
-                a = 7f; c = -4f; d = 20f;
+                basemoney = 7f; minmoney = -4f; maxmoney = 20f;
                 break;
             case "purple":
-                a = 9f; c = -5f; d = 25f;
+                basemoney = 9f; minmoney = -5f; maxmoney = 25f;
                 break;
             case "red":
-                a = 14f; c = -6f; d = 30f;
+                basemoney = 14f; minmoney = -6f; maxmoney = 30f;
                 break;
             case "orange":
-                a = 20f; c = -7f; d = 35f;
+                basemoney = 20f; minmoney = -7f; maxmoney = 35f;
                 break;
         }
-        Battle.Instance.ymoney = (int)((Cards.Instance.m_npc[index].m_level + 1) * a + Random.Range(c, d));
+        Battle.Instance.ymoney = (int)((Cards.Instance.m_npc[index].m_level + 1) * basemoney + Random.Range(minmoney, maxmoney));
         Battle.Instance.YName = npcname;
         Battle.Instance.YColor = Cards.Instance.m_npc[index].m_rarity;
     }
