@@ -71,9 +71,9 @@ public partial class MyDialogue : MonoBehaviour
 
 	private void GSChoose0()
 	{
-		this.shit = int.Parse(m_flowchart.Variables[0].ToString());
-		Cards.Instance.m_character[this.shit].piece = 10;
-		Cards.Instance.m_character[this.shit].prepare = 1;
+		this.index = int.Parse(m_flowchart.Variables[0].ToString());
+		Cards.Instance.m_character[this.index].piece = 10;
+		Cards.Instance.m_character[this.index].prepare = 1;
 		WhatAction.Instance.BattleAction("火车小混混", 0);
 		Battle.Instance.m_plot = 0;
 	}
@@ -112,50 +112,50 @@ public partial class MyDialogue : MonoBehaviour
 
 	private void FlowAccept()
 	{
-		this.shit = this.WhichMission(m_flowchart.Variables[1].ToString());
-		Cards.Instance.InfoShow("接受任务：" + Cards.Instance.m_mission[this.shit].GetName);
+		this.index = this.WhichMission(m_flowchart.Variables[1].ToString());
+		Cards.Instance.InfoShow("接受任务：" + Cards.Instance.m_mission[this.index].GetName);
 		GameManager.Instance.ShowMessage(string.Concat(new string[]
 		{
-			Cards.Instance.m_mission[this.shit].GetKind,
+			Cards.Instance.m_mission[this.index].GetKind,
 			"：",
-			Cards.Instance.m_mission[this.shit].GetName,
+			Cards.Instance.m_mission[this.index].GetName,
 			"已接受"
 		}));
-		Cards.Instance.m_mission[this.shit].GetStep = "进行中";
+		Cards.Instance.m_mission[this.index].GetStep = "进行中";
 	}
 
 	private void FlowComplete()
 	{
-		this.shit = this.WhichMission(m_flowchart.Variables[1].ToString());
-		Cards.Instance.InfoShow("完成任务：" + Cards.Instance.m_mission[this.shit].GetName);
+		this.index = this.WhichMission(m_flowchart.Variables[1].ToString());
+		Cards.Instance.InfoShow("完成任务：" + Cards.Instance.m_mission[this.index].GetName);
 		GameManager.Instance.ShowMessage(string.Concat(new string[]
 		{
-			Cards.Instance.m_mission[this.shit].GetKind,
+			Cards.Instance.m_mission[this.index].GetKind,
 			"：",
-			Cards.Instance.m_mission[this.shit].GetName,
+			Cards.Instance.m_mission[this.index].GetName,
 			"已完成"
 		}));
-		if (Cards.Instance.m_mission[this.shit].GetKind == "<color=blue>赏金任务</color>")
+		if (Cards.Instance.m_mission[this.index].GetKind == "<color=blue>赏金任务</color>")
 		{
-			Cards.Instance.m_mission[this.shit].GetStep = "未接受";
+			Cards.Instance.m_mission[this.index].GetStep = "未接受";
 		}
 		else
 		{
-			Cards.Instance.m_mission[this.shit].GetStep = "已完成";
+			Cards.Instance.m_mission[this.index].GetStep = "已完成";
 		}
 		this.MissionReward.SetActive(true);
 		for (int i = 0; i < this.RewardContent.transform.childCount; i++)
 		{
 			Destroy(this.RewardContent.transform.GetChild(i).gameObject);
 		}
-		this.shit = int.Parse(m_flowchart.Variables[0].ToString());
+		this.index = int.Parse(m_flowchart.Variables[0].ToString());
 		string text = m_flowchart.Variables[1].ToString();
 		if (text != null)
 		{
 			switch (text)
 			{
 			case "去文苑吃饭":
-				if (this.shit == 1)
+				if (this.index == 1)
 				{
 					this.CreateReward("好感", "高慷慨", string.Empty, 2);
 					this.CreateReward("好感", "夏少年", string.Empty, 2);
@@ -232,21 +232,21 @@ public partial class MyDialogue : MonoBehaviour
 
 	private void FlowUpdate()
 	{
-		this.shit = int.Parse(m_flowchart.Variables[0].ToString());
+		this.index = int.Parse(m_flowchart.Variables[0].ToString());
 		Cards.Instance.InfoShow(string.Concat(new string[]
 		{
 			"任务：",
-			Cards.Instance.m_mission[this.shit].GetName,
+			Cards.Instance.m_mission[this.index].GetName,
 			"任务目标已更新"
 		}));
 		GameManager.Instance.ShowMessage(string.Concat(new string[]
 		{
-			Cards.Instance.m_mission[this.shit].GetKind,
+			Cards.Instance.m_mission[this.index].GetKind,
 			"：",
-			Cards.Instance.m_mission[this.shit].GetName,
+			Cards.Instance.m_mission[this.index].GetName,
 			"任务目标更新"
 		}));
-		Cards.Instance.m_mission[this.shit].m_target = m_flowchart.Variables[1].ToString();
+		Cards.Instance.m_mission[this.index].m_target = m_flowchart.Variables[1].ToString();
 	}
 
 	public void CreateReward(string kind, string name, string rarity, int num)

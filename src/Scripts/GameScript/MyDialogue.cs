@@ -18,7 +18,7 @@ public class MyDialogue : MonoBehaviour
     public Button RewardFame;
     public Fungus.Character m_player;
     public Flowchart m_flowchart;
-    int shit;
+    int index;
 
     //存储书本的位置
     public List<string> stealbooks = new List<string>();
@@ -96,9 +96,9 @@ public class MyDialogue : MonoBehaviour
     //战斗剧情
     void GSChoose0()
     {
-        shit = int.Parse(m_flowchart.Variables[0].ToString());
-        Cards.Instance.m_character[shit].piece = 10;
-        Cards.Instance.m_character[shit].prepare = 1;
+        index = int.Parse(m_flowchart.Variables[0].ToString());
+        Cards.Instance.m_character[index].piece = 10;
+        Cards.Instance.m_character[index].prepare = 1;
         WhatAction.Instance.BattleAction("火车小混混", 0);
         Battle.Instance.m_plot = 0;
     }
@@ -108,15 +108,15 @@ public class MyDialogue : MonoBehaviour
     //定位任务
     int WhichMission(string a)
     {
-        int shit = 0;
+        int result = 0;
         for(int i = 0; i < Cards.Instance.m_mission.Count; i++)
         {
             if(a == Cards.Instance.m_mission[i].GetName)
             {
-                shit = i;
+                result = i;
             }
         }
-        return shit;
+        return result;
     }
     //接受任务
     void AcceptMission(string a)
@@ -134,24 +134,24 @@ public class MyDialogue : MonoBehaviour
     //flow接受任务
     void FlowAccept()
     {
-        shit = WhichMission(m_flowchart.Variables[1].ToString());
-        Cards.Instance.InfoShow("接受任务：" + Cards.Instance.m_mission[shit].GetName);
-        GameManager.Instance.ShowMessage(Cards.Instance.m_mission[shit].GetKind + "：" + Cards.Instance.m_mission[shit].GetName + "已接受");
-        Cards.Instance.m_mission[shit].GetStep = "进行中";
+        index = WhichMission(m_flowchart.Variables[1].ToString());
+        Cards.Instance.InfoShow("接受任务：" + Cards.Instance.m_mission[index].GetName);
+        GameManager.Instance.ShowMessage(Cards.Instance.m_mission[index].GetKind + "：" + Cards.Instance.m_mission[index].GetName + "已接受");
+        Cards.Instance.m_mission[index].GetStep = "进行中";
     }
     //flow完成任务
     void FlowComplete()
     {
-        shit = WhichMission(m_flowchart.Variables[1].ToString());
-        Cards.Instance.InfoShow("完成任务：" + Cards.Instance.m_mission[shit].GetName);
-        GameManager.Instance.ShowMessage(Cards.Instance.m_mission[shit].GetKind + "：" + Cards.Instance.m_mission[shit].GetName + "已完成");
-        if (Cards.Instance.m_mission[shit].GetKind == "<color=blue>赏金任务</color>")
+        index = WhichMission(m_flowchart.Variables[1].ToString());
+        Cards.Instance.InfoShow("完成任务：" + Cards.Instance.m_mission[index].GetName);
+        GameManager.Instance.ShowMessage(Cards.Instance.m_mission[index].GetKind + "：" + Cards.Instance.m_mission[index].GetName + "已完成");
+        if (Cards.Instance.m_mission[index].GetKind == "<color=blue>赏金任务</color>")
         {
-            Cards.Instance.m_mission[shit].GetStep = "未接受";
+            Cards.Instance.m_mission[index].GetStep = "未接受";
         }
         else
         {
-            Cards.Instance.m_mission[shit].GetStep = "已完成";
+            Cards.Instance.m_mission[index].GetStep = "已完成";
         }
         //完成报酬
         MissionReward.SetActive(true);
@@ -159,11 +159,11 @@ public class MyDialogue : MonoBehaviour
         {
             Destroy(RewardContent.transform.GetChild(i).gameObject);
         }
-        shit = int.Parse(m_flowchart.Variables[0].ToString());
+        index = int.Parse(m_flowchart.Variables[0].ToString());
         switch (m_flowchart.Variables[1].ToString())
         {
             case "去文苑吃饭":
-                if (shit == 1)
+                if (index == 1)
                 {
                     CreateReward("好感", "高慷慨", string.Empty, 2);
                     CreateReward("好感", "夏少年", string.Empty, 2);
@@ -289,15 +289,15 @@ public class MyDialogue : MonoBehaviour
     }    
     public int WhatNpc(string a)
     {
-        int shit = 0;
+        int result = 0;
         for (int i = 0; i < Cards.Instance.m_npc.Count; i++)
         {
             if (a == Cards.Instance.m_npc[i].m_name)
             {
-                shit = i;
+                result = i;
             }
         }
-        return shit;
+        return result;
     }
     public void GiveReward(GameObject a)
     {
@@ -547,15 +547,15 @@ public class MyDialogue : MonoBehaviour
 
     void TeamsCheck()
     {
-        bool zdl = true;
+        bool gathered = true;
         for(int i = 0; i < 4; i++)
         {
             if(Cards.Instance.m_character[i].piece < 10)
             {
-                zdl = false;
+                gathered = false;
             }
         }
-        if(zdl == true)
+        if(gathered == true)
         {
             m_flowchart.SendFungusMessage("队员集齐");
         }
@@ -576,37 +576,37 @@ public class MyDialogue : MonoBehaviour
     void StealBook()
     {
         float a = Random.Range(0.0f, 1.0f);
-        string books = string.Empty;
-        bool shit = true;
+        string book = string.Empty;
+        bool isnew = true;
         if (a > 0.6f)
         {
             if (a > 0.6 && a <= 0.65f)
             {
-                books = "易筋经";
+                book = "易筋经";
             }
             else if (a > 0.65 && a <= 0.78f)
             {
-                books = "拈花指";
+                book = "拈花指";
             }
             else if (a > 0.78 && a <= 0.87f)
             {
-                books = "金瓶梅";
+                book = "金瓶梅";
             }
             else
             {
-                books = "海底两万里";
+                book = "海底两万里";
             }
             for(int i = 0; i < stealbooks.Count; i++)
             {
-                if(stealbooks[i] == books)
+                if(stealbooks[i] == book)
                 {
-                    shit = false;
+                    isnew = false;
                 }
             }
-            if (shit == true)
+            if (isnew == true)
             {
-                Flowchart.BroadcastFungusMessage("顺书" + books);
-                stealbooks.Add(books);
+                Flowchart.BroadcastFungusMessage("顺书" + book);
+                stealbooks.Add(book);
             }
             else
             {
