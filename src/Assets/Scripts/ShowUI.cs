@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public class ShowUI : MonoBehaviour
 {
     public static ShowUI Instance;
-    GameObject haha;
+    GameObject listpanel;
     public GameObject Box;
     public GameObject Consume;
     public GameObject Book;
@@ -290,132 +290,132 @@ public class ShowUI : MonoBehaviour
                 a[2] = "丹药";
                 a[3] = "饲料";
                 a[4] = "原料";
-                haha = Consume;
+                listpanel = Consume;
                 break;
             case "书籍":
                 a[0] = "主动技能书";
                 a[1] = "被动技能书";
                 a[2] = "书信";
-                haha = Book;
+                listpanel = Book;
                 break;
             case "宠物蛋":
                 a[0] = "土系宠物蛋";
                 a[1] = "电系宠物蛋";
                 a[2] = "神秘系宠物蛋";
-                haha = PetEgg;
+                listpanel = PetEgg;
                 break;
             case "杂项":
                 a[0] = "宝物";
                 a[1] = "礼物";
                 a[2] = "特殊";
-                haha = Other;
+                listpanel = Other;
                 break;
             case "普通":
                 a[0] = "white";
-                haha = CP[0];
+                listpanel = CP[0];
                 break;
             case "优秀":
                 a[0] = "lime";
-                haha = CP[1];
+                listpanel = CP[1];
                 break;
             case "精英":
                 a[0] = "cyan";
-                haha = CP[2];
+                listpanel = CP[2];
                 break;
             case "稀有":
                 a[0] = "purple";
-                haha = CP[3];
+                listpanel = CP[3];
                 break;
             case "史诗":
                 a[0] = "red";
-                haha = CP[4];
+                listpanel = CP[4];
                 break;
             case "传说":
                 a[0] = "orange";
-                haha = CP[5];
+                listpanel = CP[5];
                 break;
             case "出战中":
-                haha = UsedSkill;
+                listpanel = UsedSkill;
                 a[0] = "出战中";
                 break;
             case "未出战":
-                haha = UnUsedSkill;
+                listpanel = UnUsedSkill;
                 a[0] = "未出战";
                 break;
             case "战斗技能":
-                haha = BattleSkill;
+                listpanel = BattleSkill;
                 break;
             case "帽子":
                 a[0] = "帽子";
-                haha = Equip[0];
+                listpanel = Equip[0];
                 break;
             case "衣服":
                 a[0] = "衣服";
-                haha = Equip[1];
+                listpanel = Equip[1];
                 break;
             case "手":
                 a[0] = "手";
-                haha = Equip[2];
+                listpanel = Equip[2];
                 break;
             case "裤子":
                 a[0] = "裤子";
-                haha = Equip[3];
+                listpanel = Equip[3];
                 break;
             case "鞋":
                 a[0] = "鞋";
-                haha = Equip[4];
+                listpanel = Equip[4];
                 break;
             case "近战":
                 a[0] = "近战";
-                haha = Weapon[0];
+                listpanel = Weapon[0];
                 break;
             case "远程":
                 a[0] = "远程";
-                haha = Weapon[1];
+                listpanel = Weapon[1];
                 break;
             case "进行中":
                 a[0] = "进行中";
-                haha = ProceedMission;
+                listpanel = ProceedMission;
                 break;
             case "已完成":
                 a[0] = "已完成";
-                haha = CompleteMission;
+                listpanel = CompleteMission;
                 break;
             case "读档":
-                haha = Load;
+                listpanel = Load;
                 break;
             case "商品":
-                haha = WhatAction.Instance.PanelTrade.transform.GetChild(1).GetChild(2).gameObject;
+                listpanel = WhatAction.Instance.PanelTrade.transform.GetChild(1).GetChild(2).gameObject;
                 break;
             case "礼物":
                 a[0] = "礼物";
-                haha = WhatAction.Instance.PanelGift.transform.GetChild(1).GetChild(2).gameObject;
+                listpanel = WhatAction.Instance.PanelGift.transform.GetChild(1).GetChild(2).gameObject;
                 break;
             case "物品":
-                haha = WhatAction.Instance.PanelSteal.transform.GetChild(1).GetChild(2).gameObject;
+                listpanel = WhatAction.Instance.PanelSteal.transform.GetChild(1).GetChild(2).gameObject;
                 break;
             case "电系":
                 a[0] = "电系";
-                haha = PanelPet[0];
+                listpanel = PanelPet[0];
                 break;
             case "土系":
                 a[0] = "土系";
-                haha = PanelPet[1];
+                listpanel = PanelPet[1];
                 break;
             case "神秘系":
                 a[0] = "神秘系";
-                haha = PanelPet[2];
+                listpanel = PanelPet[2];
                 break;
             case "宝物":
-                haha = PanelTreasure.transform.GetChild(1).GetChild(2).gameObject;
+                listpanel = PanelTreasure.transform.GetChild(1).GetChild(2).gameObject;
                 break;
             case "鉴定":
                 a[0] = "宝物";
-                haha = PanelIdentify.transform.GetChild(1).GetChild(2).gameObject;
+                listpanel = PanelIdentify.transform.GetChild(1).GetChild(2).gameObject;
                 break;
             case "战斗物品":
                 a[0] = "丹药";
-                haha = BattleItem;
+                listpanel = BattleItem;
                 break;
         }
         //消耗品
@@ -431,7 +431,7 @@ public class ShowUI : MonoBehaviour
                         if (Cards.Instance.m_item[i].GetKind == a[j])
                         {
                             GameObject item = (GameObject)Resources.Load("Item", typeof(GameObject));
-                            GameObject b = Instantiate(item, haha.transform.GetChild(1).GetChild(0));
+                            GameObject b = Instantiate(item, listpanel.transform.GetChild(1).GetChild(0));
                             b.name = string.Empty + i;
                             b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + i, typeof(Sprite));
                             b.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[i].GetRarity + ">" + Cards.Instance.m_item[i].GetName + "</color>";
@@ -475,7 +475,7 @@ public class ShowUI : MonoBehaviour
                                 break;
                         }
                         GameObject item = (GameObject)Resources.Load("Character", typeof(GameObject));
-                        GameObject b = Instantiate(item, haha.transform.GetChild(1).GetChild(0));
+                        GameObject b = Instantiate(item, listpanel.transform.GetChild(1).GetChild(0));
                         b.name = string.Empty + i;
                         b.gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Character" + WhatSex(i), typeof(Sprite));
                         b.transform.GetChild(0).GetComponent<Text>().text = "<color=" + Cards.Instance.m_character[i].GetRarity + ">" + Cards.Instance.m_character[i].GetName + "</color>";
@@ -501,7 +501,7 @@ public class ShowUI : MonoBehaviour
                 for (int i = 0; i < Cards.Instance.m_character[WhatAction.Instance.WHO].skills.Count; i++)
                 {
                     GameObject item = (GameObject)Resources.Load("Skill", typeof(GameObject));
-                    GameObject b = Instantiate(item, haha.transform.GetChild(1).GetChild(0));
+                    GameObject b = Instantiate(item, listpanel.transform.GetChild(1).GetChild(0));
                     b.name = string.Empty + i;
                     b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Skill" + WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i]), typeof(Sprite));
                     b.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_skill[WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i])].GetRarity
@@ -517,7 +517,7 @@ public class ShowUI : MonoBehaviour
                     if (Cards.Instance.m_skill[i].GetNum > 0)
                     {
                         GameObject item = (GameObject)Resources.Load("Skill", typeof(GameObject));
-                        GameObject b = Instantiate(item, haha.transform.GetChild(1).GetChild(0));
+                        GameObject b = Instantiate(item, listpanel.transform.GetChild(1).GetChild(0));
                         b.name = string.Empty + i;
                         b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Skill" + i, typeof(Sprite));
                         b.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_skill[i].GetRarity + ">" + Cards.Instance.m_skill[i].GetName + "</color>";
@@ -530,14 +530,14 @@ public class ShowUI : MonoBehaviour
         //战斗技能
         else if (WhatAction.Instance.MapKind == 3)
         {
-            for (int i = 0; i < haha.transform.GetChild(0).GetChild(0).childCount; i++)
+            for (int i = 0; i < listpanel.transform.GetChild(0).GetChild(0).childCount; i++)
             {
-                Destroy(haha.transform.GetChild(0).GetChild(0).GetChild(i).gameObject);
+                Destroy(listpanel.transform.GetChild(0).GetChild(0).GetChild(i).gameObject);
             }
             for (int i = 0; i < Cards.Instance.m_character[WhatAction.Instance.WHO].skills.Count; i++)
             {
                 GameObject item = (GameObject)Resources.Load("Skill", typeof(GameObject));
-                GameObject b = Instantiate(item, haha.transform.GetChild(0).GetChild(0));
+                GameObject b = Instantiate(item, listpanel.transform.GetChild(0).GetChild(0));
                 b.name = string.Empty + Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i];
                 b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Skill" + WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i]), typeof(Sprite));
                 b.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_skill[WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i])].GetRarity
@@ -556,7 +556,7 @@ public class ShowUI : MonoBehaviour
                 if (Cards.Instance.myequip[i].GetName != string.Empty && Cards.Instance.myequip[i].GetEType == a[0])
                 {
                     GameObject item = (GameObject)Resources.Load("Equipment", typeof(GameObject));
-                    GameObject b = Instantiate(item, haha.transform.GetChild(1).GetChild(0));
+                    GameObject b = Instantiate(item, listpanel.transform.GetChild(1).GetChild(0));
                     b.name = string.Empty + i;
                     for (int j = 0; j < Cards.Instance.m_equipment.Count; j++)
                     {
@@ -588,7 +588,7 @@ public class ShowUI : MonoBehaviour
                     if (Cards.Instance.m_mission[i].GetStep == a[j])
                     {
                         GameObject item = (GameObject)Resources.Load("Mission", typeof(GameObject));
-                        GameObject b = Instantiate(item, haha.transform.GetChild(1).GetChild(0));
+                        GameObject b = Instantiate(item, listpanel.transform.GetChild(1).GetChild(0));
                         b.name = string.Empty + i;
                         b.transform.GetChild(0).GetComponent<Text>().text = "任务：" + Cards.Instance.m_mission[i].GetName;
                         b.transform.GetChild(1).GetComponent<Text>().text = Cards.Instance.m_mission[i].GetKind;
@@ -612,7 +612,7 @@ public class ShowUI : MonoBehaviour
                 if (PlayerPrefs.HasKey("savename" + j))
                 {
                     GameObject item = (GameObject)Resources.Load("Mission", typeof(GameObject));
-                    GameObject b = Instantiate(item, haha.transform.GetChild(1).GetChild(0));
+                    GameObject b = Instantiate(item, listpanel.transform.GetChild(1).GetChild(0));
                     b.name = string.Empty + j;
                     b.transform.GetChild(0).GetComponent<Text>().text = "存档名：" + PlayerPrefs.GetString("savename" + j);
                     b.transform.GetChild(1).GetComponent<Text>().text = string.Empty;
@@ -634,7 +634,7 @@ public class ShowUI : MonoBehaviour
             for (int i = 0; i < WhatAction.Instance.trades.Count; i++)
             {
                 GameObject item = (GameObject)Resources.Load("Item", typeof(GameObject));
-                GameObject b = Instantiate(item, haha.transform.GetChild(1).GetChild(0));
+                GameObject b = Instantiate(item, listpanel.transform.GetChild(1).GetChild(0));
                 b.name = string.Empty + WhatItem(WhatAction.Instance.trades[i]);
                 b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatItem(WhatAction.Instance.trades[i]), typeof(Sprite));
                 b.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[WhatItem(WhatAction.Instance.trades[i])].GetRarity + ">" + Cards.Instance.m_item[WhatItem(WhatAction.Instance.trades[i])].GetName + "</color>";
@@ -658,7 +658,7 @@ public class ShowUI : MonoBehaviour
                         if (Cards.Instance.m_item[i].GetKind == a[j])
                         {
                             GameObject item = (GameObject)Resources.Load("Item", typeof(GameObject));
-                            GameObject b = Instantiate(item, haha.transform.GetChild(1).GetChild(0));
+                            GameObject b = Instantiate(item, listpanel.transform.GetChild(1).GetChild(0));
                             b.name = string.Empty + i;
                             b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + i, typeof(Sprite));
                             b.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[i].GetRarity + ">" + Cards.Instance.m_item[i].GetName + "</color>";
@@ -679,7 +679,7 @@ public class ShowUI : MonoBehaviour
             if (Cards.Instance.m_npc[WhatAction.Instance.npcname].itemnum1 != 0)
             {
                 GameObject item = (GameObject)Resources.Load("Item", typeof(GameObject));
-                GameObject b = Instantiate(item, haha.transform.GetChild(1).GetChild(0));
+                GameObject b = Instantiate(item, listpanel.transform.GetChild(1).GetChild(0));
                 b.name = "item1";
                 it1 = Cards.Instance.m_npc[WhatAction.Instance.npcname].item1;
                 b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item1), typeof(Sprite));
@@ -691,7 +691,7 @@ public class ShowUI : MonoBehaviour
             if (Cards.Instance.m_npc[WhatAction.Instance.npcname].item2 != string.Empty)
             {
                 GameObject item = (GameObject)Resources.Load("Item", typeof(GameObject));
-                GameObject b = Instantiate(item, haha.transform.GetChild(1).GetChild(0));
+                GameObject b = Instantiate(item, listpanel.transform.GetChild(1).GetChild(0));
                 b.name = "item2";
                 it2 = Cards.Instance.m_npc[WhatAction.Instance.npcname].item2;
                 b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item2), typeof(Sprite));
@@ -714,7 +714,7 @@ public class ShowUI : MonoBehaviour
                         if (Cards.Instance.mypet[i].m_kind == a[j])
                         {
                             GameObject item = (GameObject)Resources.Load("Equipment", typeof(GameObject));
-                            GameObject b = Instantiate(item, haha.transform.GetChild(1).GetChild(0));
+                            GameObject b = Instantiate(item, listpanel.transform.GetChild(1).GetChild(0));
                             b.name = string.Empty + i;
                             string pet = string.Empty;
                             if (Cards.Instance.mypet[i].m_kind == "电系")
@@ -745,7 +745,7 @@ public class ShowUI : MonoBehaviour
                 if (Cards.Instance.m_treasure[i].m_num > 0)
                 {
                     GameObject item = (GameObject)Resources.Load("Item", typeof(GameObject));
-                    GameObject b = Instantiate(item, haha.transform.GetChild(1).GetChild(0));
+                    GameObject b = Instantiate(item, listpanel.transform.GetChild(1).GetChild(0));
                     b.name = string.Empty + i;
                     b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Treasure" + i, typeof(Sprite));
                     b.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_treasure[i].m_rarity + ">" + Cards.Instance.m_treasure[i].m_name + "</color>";
@@ -769,7 +769,7 @@ public class ShowUI : MonoBehaviour
                         if (Cards.Instance.m_item[i].GetKind == a[j])
                         {
                             GameObject item = (GameObject)Resources.Load("Item", typeof(GameObject));
-                            GameObject b = Instantiate(item, haha.transform.GetChild(1).GetChild(0));
+                            GameObject b = Instantiate(item, listpanel.transform.GetChild(1).GetChild(0));
                             b.name = string.Empty + i;
                             b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + i, typeof(Sprite));
                             b.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[i].GetRarity + ">" + Cards.Instance.m_item[i].GetName + "</color>";
@@ -782,9 +782,9 @@ public class ShowUI : MonoBehaviour
         }
         else if (WhatAction.Instance.MapKind == 14)
         {
-            for (int i = 0; i < haha.transform.GetChild(0).GetChild(0).childCount; i++)
+            for (int i = 0; i < listpanel.transform.GetChild(0).GetChild(0).childCount; i++)
             {
-                Destroy(haha.transform.GetChild(0).GetChild(0).GetChild(i).gameObject);
+                Destroy(listpanel.transform.GetChild(0).GetChild(0).GetChild(i).gameObject);
             }
             for (int i = 0; i < Cards.Instance.m_item.Count; i++)
             {
@@ -795,7 +795,7 @@ public class ShowUI : MonoBehaviour
                         if (Cards.Instance.m_item[i].GetKind == a[j])
                         {
                             GameObject item = (GameObject)Resources.Load("Item", typeof(GameObject));
-                            GameObject b = Instantiate(item, haha.transform.GetChild(0).GetChild(0));
+                            GameObject b = Instantiate(item, listpanel.transform.GetChild(0).GetChild(0));
                             b.name = string.Empty + i;
                             b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + i, typeof(Sprite));
                             b.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[i].GetRarity + ">" + Cards.Instance.m_item[i].GetName + "</color>";
@@ -807,35 +807,35 @@ public class ShowUI : MonoBehaviour
             }
         }
     }
-    public void ShowBox(GameObject a)
+    public void ShowBox(GameObject item)
     {
-        Vector3 b = new Vector3();
-        int c = 0;
-        int d = 0;
+        Vector3 pos = new Vector3();
+        int offx = 0;
+        int offy = 0;
         if (Screen.width == 1440)
         {
-            c = 400;
-            d = 360;
+            offx = 400;
+            offy = 360;
         }
         else if (Screen.width == 1080)
         {
-            c = 300;
-            d = 260;
+            offx = 300;
+            offy = 260;
         }
-        if (a.transform.position.x <= Screen.width / 2)
+        if (item.transform.position.x <= Screen.width / 2)
         {
-            b = new Vector3(Input.mousePosition.x + c, Input.mousePosition.y - d, Input.mousePosition.z);
+            pos = new Vector3(Input.mousePosition.x + offx, Input.mousePosition.y - offy, Input.mousePosition.z);
         }
-        else if (a.transform.position.x > Screen.width / 2)
+        else if (item.transform.position.x > Screen.width / 2)
         {
-            b = new Vector3(Input.mousePosition.x - c, Input.mousePosition.y - d, Input.mousePosition.z);
+            pos = new Vector3(Input.mousePosition.x - offx, Input.mousePosition.y - offy, Input.mousePosition.z);
         }
         Box.SetActive(true);
         for (int i = 0; i < Box.transform.GetChild(1).childCount; i++)
         {
             Box.transform.GetChild(1).GetChild(i).gameObject.SetActive(false);
         }
-        Box.transform.GetChild(1).position = b;
+        Box.transform.GetChild(1).position = pos;
         //物品背包
         if (WhatAction.Instance.MapKind == 0)
         {
@@ -868,7 +868,7 @@ public class ShowUI : MonoBehaviour
         //战斗技能
         if (WhatAction.Instance.MapKind == 3)
         {
-            Battle.Instance.skillnum = WhatSkill(a.name);
+            Battle.Instance.skillnum = WhatSkill(item.name);
             Box.transform.GetChild(1).GetChild(1).gameObject.SetActive(true);
             Box.transform.GetChild(1).GetChild(7).gameObject.SetActive(true);
         }
@@ -927,10 +927,10 @@ public class ShowUI : MonoBehaviour
         }
         else if (WhatAction.Instance.MapKind == 14)
         {
-            Battle.Instance.itemnum = int.Parse(a.name);
+            Battle.Instance.itemnum = int.Parse(item.name);
             Box.transform.GetChild(1).GetChild(1).gameObject.SetActive(true);
             Box.transform.GetChild(1).GetChild(18).gameObject.SetActive(true);
         }
-        WhatAction.Instance.ItemName = a.name;
+        WhatAction.Instance.ItemName = item.name;
     }
 }

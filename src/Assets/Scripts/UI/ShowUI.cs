@@ -14,21 +14,21 @@ public partial class ShowUI : MonoBehaviour
     {
         if (Cards.Instance.m_item[WhatItem("大米手机")].GetNum > 0 || Cards.Instance.m_item[WhatItem("破旧的vovo手机")].GetNum > 0 || Cards.Instance.m_item[WhatItem("花为手机")].GetNum > 0)
         {
-            float hmm = 0;
+            float process = 0;
             if (Cards.Instance.m_item[WhatItem("破旧的vovo手机")].GetNum > 0)
             {
-                hmm = 7f;
+                process = 7f;
             }
             if (Cards.Instance.m_item[WhatItem("大米手机")].GetNum > 0)
             {
-                hmm = 4f;
+                process = 4f;
             }
             if (Cards.Instance.m_item[WhatItem("花为手机")].GetNum > 0)
             {
-                hmm = 2f;
+                process = 2f;
             }
-            GameManager.Instance.OnProcess("打开手机中", hmm);
-            StartCoroutine(ComePhone(hmm));
+            GameManager.Instance.OnProcess("打开手机中", process);
+            StartCoroutine(ComePhone(process));
         }
         else
         {
@@ -261,12 +261,12 @@ public partial class ShowUI : MonoBehaviour
         return calc;
     }
 
-    public int WhatSkill(string item)
+    public int WhatSkill(string skill)
     {
         int calc = 0;
         for (int i = 0; i < Cards.Instance.m_skill.Count; i++)
         {
-            if (item == Cards.Instance.m_skill[i].m_name)
+            if (skill == Cards.Instance.m_skill[i].m_name)
             {
                 calc = i;
             }
@@ -286,132 +286,132 @@ public partial class ShowUI : MonoBehaviour
                 kind[2] = "丹药";
                 kind[3] = "饲料";
                 kind[4] = "原料";
-                haha = Consume;
+                listpanel = Consume;
                 break;
             case "书籍":
                 kind[0] = "主动技能书";
                 kind[1] = "被动技能书";
                 kind[2] = "书信";
-                haha = Book;
+                listpanel = Book;
                 break;
             case "宠物蛋":
                 kind[0] = "土系宠物蛋";
                 kind[1] = "电系宠物蛋";
                 kind[2] = "神秘系宠物蛋";
-                haha = PetEgg;
+                listpanel = PetEgg;
                 break;
             case "杂项":
                 kind[0] = "宝物";
                 kind[1] = "礼物";
                 kind[2] = "特殊";
-                haha = Other;
+                listpanel = Other;
                 break;
             case "普通":
                 kind[0] = "white";
-                haha = CP[0];
+                listpanel = CP[0];
                 break;
             case "优秀":
                 kind[0] = "lime";
-                haha = CP[1];
+                listpanel = CP[1];
                 break;
             case "精英":
                 kind[0] = "cyan";
-                haha = CP[2];
+                listpanel = CP[2];
                 break;
             case "稀有":
                 kind[0] = "purple";
-                haha = CP[3];
+                listpanel = CP[3];
                 break;
             case "史诗":
                 kind[0] = "red";
-                haha = CP[4];
+                listpanel = CP[4];
                 break;
             case "传说":
                 kind[0] = "orange";
-                haha = CP[5];
+                listpanel = CP[5];
                 break;
             case "出战中":
-                haha = UsedSkill;
+                listpanel = UsedSkill;
                 kind[0] = "出战中";
                 break;
             case "未出战":
-                haha = UnUsedSkill;
+                listpanel = UnUsedSkill;
                 kind[0] = "未出战";
                 break;
             case "战斗技能":
-                haha = BattleSkill;
+                listpanel = BattleSkill;
                 break;
             case "帽子":
                 kind[0] = "帽子";
-                haha = Equip[0];
+                listpanel = Equip[0];
                 break;
             case "衣服":
                 kind[0] = "衣服";
-                haha = Equip[1];
+                listpanel = Equip[1];
                 break;
             case "手":
                 kind[0] = "手";
-                haha = Equip[2];
+                listpanel = Equip[2];
                 break;
             case "裤子":
                 kind[0] = "裤子";
-                haha = Equip[3];
+                listpanel = Equip[3];
                 break;
             case "鞋":
                 kind[0] = "鞋";
-                haha = Equip[4];
+                listpanel = Equip[4];
                 break;
             case "近战":
                 kind[0] = "近战";
-                haha = Weapon[0];
+                listpanel = Weapon[0];
                 break;
             case "远程":
                 kind[0] = "远程";
-                haha = Weapon[1];
+                listpanel = Weapon[1];
                 break;
             case "进行中":
                 kind[0] = "进行中";
-                haha = ProceedMission;
+                listpanel = ProceedMission;
                 break;
             case "已完成":
                 kind[0] = "已完成";
-                haha = CompleteMission;
+                listpanel = CompleteMission;
                 break;
             case "读档":
-                haha = Load;
+                listpanel = Load;
                 break;
             case "商品":
-                haha = WhatAction.Instance.PanelTrade.transform.GetChild(1).GetChild(2).gameObject;
+                listpanel = WhatAction.Instance.PanelTrade.transform.GetChild(1).GetChild(2).gameObject;
                 break;
             case "礼物":
                 kind[0] = "礼物";
-                haha = WhatAction.Instance.PanelGift.transform.GetChild(1).GetChild(2).gameObject;
+                listpanel = WhatAction.Instance.PanelGift.transform.GetChild(1).GetChild(2).gameObject;
                 break;
             case "物品":
-                haha = WhatAction.Instance.PanelSteal.transform.GetChild(1).GetChild(2).gameObject;
+                listpanel = WhatAction.Instance.PanelSteal.transform.GetChild(1).GetChild(2).gameObject;
                 break;
             case "电系":
                 kind[0] = "电系";
-                haha = PanelPet[0];
+                listpanel = PanelPet[0];
                 break;
             case "土系":
                 kind[0] = "土系";
-                haha = PanelPet[1];
+                listpanel = PanelPet[1];
                 break;
             case "神秘系":
                 kind[0] = "神秘系";
-                haha = PanelPet[2];
+                listpanel = PanelPet[2];
                 break;
             case "宝物":
-                haha = PanelTreasure.transform.GetChild(1).GetChild(2).gameObject;
+                listpanel = PanelTreasure.transform.GetChild(1).GetChild(2).gameObject;
                 break;
             case "鉴定":
                 kind[0] = "宝物";
-                haha = PanelIdentify.transform.GetChild(1).GetChild(2).gameObject;
+                listpanel = PanelIdentify.transform.GetChild(1).GetChild(2).gameObject;
                 break;
             case "战斗物品":
                 kind[0] = "丹药";
-                haha = BattleItem;
+                listpanel = BattleItem;
                 break;
             default:
                 break;
@@ -428,7 +428,7 @@ public partial class ShowUI : MonoBehaviour
                         if (Cards.Instance.m_item[i].GetKind == kind[j])
                         {
                             GameObject prefab = (GameObject)Resources.Load("Item", typeof(GameObject));
-                            GameObject entry = Instantiate(prefab, haha.transform.GetChild(1).GetChild(0));
+                            GameObject entry = Instantiate(prefab, listpanel.transform.GetChild(1).GetChild(0));
                             entry.name = string.Empty + i;
                             entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + i, typeof(Sprite));
                             entry.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[i].GetRarity + ">" + Cards.Instance.m_item[i].GetName + "</color>";
@@ -445,7 +445,7 @@ public partial class ShowUI : MonoBehaviour
         else if (WhatAction.Instance.MapKind == 1)
         {
             DestroyAllCharacter();
-            int cala = 0;
+            int needPiece = 0;
             for (int i = 0; i < Cards.Instance.m_character.Count; i++)
             {
                 for (int j = 0; j < kind.Length; j++)
@@ -455,38 +455,38 @@ public partial class ShowUI : MonoBehaviour
                         switch (Cards.Instance.m_character[i].GetRarity)
                         {
                             case "white":
-                                cala = 5;
+                                needPiece = 5;
                                 break;
                             case "lime":
-                                cala = 6;
+                                needPiece = 6;
                                 break;
                             case "cyan":
-                                cala = 7;
+                                needPiece = 7;
                                 break;
                             case "purple":
-                                cala = 8;
+                                needPiece = 8;
                                 break;
                             case "red":
-                                cala = 9;
+                                needPiece = 9;
                                 break;
                             case "orange":
-                                cala = 10;
+                                needPiece = 10;
                                 break;
                             default:
                                 break;
                         }
                         GameObject prefab = (GameObject)Resources.Load("Character", typeof(GameObject));
-                        GameObject entry = Instantiate(prefab, haha.transform.GetChild(1).GetChild(0));
+                        GameObject entry = Instantiate(prefab, listpanel.transform.GetChild(1).GetChild(0));
                         entry.name = string.Empty + i;
                         entry.gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Character" + WhatSex(i), typeof(Sprite));
                         entry.transform.GetChild(0).GetComponent<Text>().text = "<color=" + Cards.Instance.m_character[i].GetRarity + ">" + Cards.Instance.m_character[i].GetName + "</color>";
-                        if (Cards.Instance.m_character[i].piece >= cala)
+                        if (Cards.Instance.m_character[i].piece >= needPiece)
                         {
                             entry.transform.GetChild(1).GetComponent<Text>().text = "已拥有";
                         }
                         else
                         {
-                            entry.transform.GetChild(1).GetComponent<Text>().text = string.Empty + Cards.Instance.m_character[i].piece + "/" + cala;
+                            entry.transform.GetChild(1).GetComponent<Text>().text = string.Empty + Cards.Instance.m_character[i].piece + "/" + needPiece;
                         }
                         entry.gameObject.GetComponent<Button>().onClick.AddListener(delegate
                         {
@@ -504,7 +504,7 @@ public partial class ShowUI : MonoBehaviour
                 for (int i = 0; i < Cards.Instance.m_character[WhatAction.Instance.WHO].skills.Count; i++)
                 {
                     GameObject prefab = (GameObject)Resources.Load("Skill", typeof(GameObject));
-                    GameObject entry = Instantiate(prefab, haha.transform.GetChild(1).GetChild(0));
+                    GameObject entry = Instantiate(prefab, listpanel.transform.GetChild(1).GetChild(0));
                     entry.name = string.Empty + i;
                     entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Skill" + WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i]), typeof(Sprite));
                     entry.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_skill[WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i])].GetRarity + ">" + Cards.Instance.m_skill[WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i])].GetName + "</color>";
@@ -522,7 +522,7 @@ public partial class ShowUI : MonoBehaviour
                     if (Cards.Instance.m_skill[i].GetNum > 0)
                     {
                         GameObject prefab = (GameObject)Resources.Load("Skill", typeof(GameObject));
-                        GameObject entry = Instantiate(prefab, haha.transform.GetChild(1).GetChild(0));
+                        GameObject entry = Instantiate(prefab, listpanel.transform.GetChild(1).GetChild(0));
                         entry.name = string.Empty + i;
                         entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Skill" + i, typeof(Sprite));
                         entry.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_skill[i].GetRarity + ">" + Cards.Instance.m_skill[i].GetName + "</color>";
@@ -537,14 +537,14 @@ public partial class ShowUI : MonoBehaviour
         }
         else if (WhatAction.Instance.MapKind == 3)
         {
-            for (int j = 0; j < haha.transform.GetChild(0).GetChild(0).childCount; j++)
+            for (int j = 0; j < listpanel.transform.GetChild(0).GetChild(0).childCount; j++)
             {
-                Destroy(haha.transform.GetChild(0).GetChild(0).GetChild(j).gameObject);
+                Destroy(listpanel.transform.GetChild(0).GetChild(0).GetChild(j).gameObject);
             }
             for (int i = 0; i < Cards.Instance.m_character[WhatAction.Instance.WHO].skills.Count; i++)
             {
                 GameObject prefab = (GameObject)Resources.Load("Skill", typeof(GameObject));
-                GameObject entry = Instantiate(prefab, haha.transform.GetChild(0).GetChild(0));
+                GameObject entry = Instantiate(prefab, listpanel.transform.GetChild(0).GetChild(0));
                 entry.name = string.Empty + Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i];
                 entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Skill" + WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i]), typeof(Sprite));
                 entry.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_skill[WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i])].GetRarity + ">" + Cards.Instance.m_skill[WhatSkill(Cards.Instance.m_character[WhatAction.Instance.WHO].skills[i])].GetName + "</color>";
@@ -564,7 +564,7 @@ public partial class ShowUI : MonoBehaviour
                 if (Cards.Instance.myequip[i].GetName != string.Empty && Cards.Instance.myequip[i].GetEType == kind[0])
                 {
                     GameObject prefab = (GameObject)Resources.Load("Equipment", typeof(GameObject));
-                    GameObject entry = Instantiate(prefab, haha.transform.GetChild(1).GetChild(0));
+                    GameObject entry = Instantiate(prefab, listpanel.transform.GetChild(1).GetChild(0));
                     entry.name = string.Empty + i;
                     for (int j = 0; j < Cards.Instance.m_equipment.Count; j++)
                     {
@@ -598,7 +598,7 @@ public partial class ShowUI : MonoBehaviour
                     if (Cards.Instance.m_mission[i].GetStep == kind[j])
                     {
                         GameObject prefab = (GameObject)Resources.Load("Mission", typeof(GameObject));
-                        GameObject entry = Instantiate(prefab, haha.transform.GetChild(1).GetChild(0));
+                        GameObject entry = Instantiate(prefab, listpanel.transform.GetChild(1).GetChild(0));
                         entry.name = string.Empty + i;
                         entry.transform.GetChild(0).GetComponent<Text>().text = "任务：" + Cards.Instance.m_mission[i].GetName;
                         entry.transform.GetChild(1).GetComponent<Text>().text = Cards.Instance.m_mission[i].GetKind;
@@ -620,7 +620,7 @@ public partial class ShowUI : MonoBehaviour
                 if (PlayerPrefs.HasKey("savename" + i))
                 {
                     GameObject prefab = (GameObject)Resources.Load("Mission", typeof(GameObject));
-                    GameObject entry = Instantiate(prefab, haha.transform.GetChild(1).GetChild(0));
+                    GameObject entry = Instantiate(prefab, listpanel.transform.GetChild(1).GetChild(0));
                     entry.name = string.Empty + i;
                     entry.transform.GetChild(0).GetComponent<Text>().text = "存档名：" + PlayerPrefs.GetString("savename" + i);
                     entry.transform.GetChild(1).GetComponent<Text>().text = string.Empty;
@@ -643,7 +643,7 @@ public partial class ShowUI : MonoBehaviour
             for (int i = 0; i < WhatAction.Instance.trades.Count; i++)
             {
                 GameObject prefab = (GameObject)Resources.Load("Item", typeof(GameObject));
-                GameObject entry = Instantiate(prefab, haha.transform.GetChild(1).GetChild(0));
+                GameObject entry = Instantiate(prefab, listpanel.transform.GetChild(1).GetChild(0));
                 entry.name = string.Empty + WhatItem(WhatAction.Instance.trades[i]);
                 entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatItem(WhatAction.Instance.trades[i]), typeof(Sprite));
                 entry.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[WhatItem(WhatAction.Instance.trades[i])].GetRarity + ">" + Cards.Instance.m_item[WhatItem(WhatAction.Instance.trades[i])].GetName + "</color>";
@@ -669,7 +669,7 @@ public partial class ShowUI : MonoBehaviour
                         if (Cards.Instance.m_item[i].GetKind == kind[j])
                         {
                             GameObject prefab = (GameObject)Resources.Load("Item", typeof(GameObject));
-                            GameObject entry = Instantiate(prefab, haha.transform.GetChild(1).GetChild(0));
+                            GameObject entry = Instantiate(prefab, listpanel.transform.GetChild(1).GetChild(0));
                             entry.name = string.Empty + i;
                             entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + i, typeof(Sprite));
                             entry.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[i].GetRarity + ">" + Cards.Instance.m_item[i].GetName + "</color>";
@@ -692,7 +692,7 @@ public partial class ShowUI : MonoBehaviour
             if (Cards.Instance.m_npc[WhatAction.Instance.npcname].itemnum1 != 0)
             {
                 GameObject prefab = (GameObject)Resources.Load("Item", typeof(GameObject));
-                GameObject entry = Instantiate(prefab, haha.transform.GetChild(1).GetChild(0));
+                GameObject entry = Instantiate(prefab, listpanel.transform.GetChild(1).GetChild(0));
                 entry.name = "item1";
                 it1 = Cards.Instance.m_npc[WhatAction.Instance.npcname].item1;
                 entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item1), typeof(Sprite));
@@ -706,7 +706,7 @@ public partial class ShowUI : MonoBehaviour
             if (Cards.Instance.m_npc[WhatAction.Instance.npcname].item2 != string.Empty)
             {
                 GameObject prefab = (GameObject)Resources.Load("Item", typeof(GameObject));
-                GameObject entry = Instantiate(prefab, haha.transform.GetChild(1).GetChild(0));
+                GameObject entry = Instantiate(prefab, listpanel.transform.GetChild(1).GetChild(0));
                 entry.name = "item2";
                 it2 = Cards.Instance.m_npc[WhatAction.Instance.npcname].item2;
                 entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item2), typeof(Sprite));
@@ -730,22 +730,22 @@ public partial class ShowUI : MonoBehaviour
                         if (Cards.Instance.mypet[i].m_kind == kind[j])
                         {
                             GameObject prefab = (GameObject)Resources.Load("Equipment", typeof(GameObject));
-                            GameObject entry = Instantiate(prefab, haha.transform.GetChild(1).GetChild(0));
+                            GameObject entry = Instantiate(prefab, listpanel.transform.GetChild(1).GetChild(0));
                             entry.name = string.Empty + i;
-                            string des = string.Empty;
+                            string pet = string.Empty;
                             if (Cards.Instance.mypet[i].m_kind == "电系")
                             {
-                                des = "Electric";
+                                pet = "Electric";
                             }
                             else if (Cards.Instance.mypet[i].m_kind == "土系")
                             {
-                                des = "Soil";
+                                pet = "Soil";
                             }
                             else
                             {
-                                des = "Mystery";
+                                pet = "Mystery";
                             }
-                            entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Pet" + des, typeof(Sprite));
+                            entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Pet" + pet, typeof(Sprite));
                             entry.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.mypet[i].GetRarity + ">" + Cards.Instance.mypet[i].GetName + "</color>";
                             entry.gameObject.GetComponent<Button>().onClick.AddListener(delegate
                             {
@@ -764,7 +764,7 @@ public partial class ShowUI : MonoBehaviour
                 if (Cards.Instance.m_treasure[i].m_num > 0)
                 {
                     GameObject prefab = (GameObject)Resources.Load("Item", typeof(GameObject));
-                    GameObject entry = Instantiate(prefab, haha.transform.GetChild(1).GetChild(0));
+                    GameObject entry = Instantiate(prefab, listpanel.transform.GetChild(1).GetChild(0));
                     entry.name = string.Empty + i;
                     entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Treasure" + i, typeof(Sprite));
                     entry.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_treasure[i].m_rarity + ">" + Cards.Instance.m_treasure[i].m_name + "</color>";
@@ -791,7 +791,7 @@ public partial class ShowUI : MonoBehaviour
                         if (Cards.Instance.m_item[i].GetKind == kind[j])
                         {
                             GameObject prefab = (GameObject)Resources.Load("Item", typeof(GameObject));
-                            GameObject entry = Instantiate(prefab, haha.transform.GetChild(1).GetChild(0));
+                            GameObject entry = Instantiate(prefab, listpanel.transform.GetChild(1).GetChild(0));
                             entry.name = string.Empty + i;
                             entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + i, typeof(Sprite));
                             entry.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[i].GetRarity + ">" + Cards.Instance.m_item[i].GetName + "</color>";
@@ -807,9 +807,9 @@ public partial class ShowUI : MonoBehaviour
         }
         else if (WhatAction.Instance.MapKind == 14)
         {
-            for (int i = 0; i < haha.transform.GetChild(0).GetChild(0).childCount; i++)
+            for (int i = 0; i < listpanel.transform.GetChild(0).GetChild(0).childCount; i++)
             {
-                Destroy(haha.transform.GetChild(0).GetChild(0).GetChild(i).gameObject);
+                Destroy(listpanel.transform.GetChild(0).GetChild(0).GetChild(i).gameObject);
             }
             for (int i = 0; i < Cards.Instance.m_item.Count; i++)
             {
@@ -820,7 +820,7 @@ public partial class ShowUI : MonoBehaviour
                         if (Cards.Instance.m_item[i].GetKind == kind[j])
                         {
                             GameObject prefab = (GameObject)Resources.Load("Item", typeof(GameObject));
-                            GameObject entry = Instantiate(prefab, haha.transform.GetChild(0).GetChild(0));
+                            GameObject entry = Instantiate(prefab, listpanel.transform.GetChild(0).GetChild(0));
                             entry.name = string.Empty + i;
                             entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + i, typeof(Sprite));
                             entry.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[i].GetRarity + ">" + Cards.Instance.m_item[i].GetName + "</color>";
@@ -838,33 +838,33 @@ public partial class ShowUI : MonoBehaviour
 
     public void ShowBox(GameObject item)
     {
-        Vector3 jhy = new Vector3();
-        int uy = 0;
-        int ut = 0;
+        Vector3 pos = new Vector3();
+        int offx = 0;
+        int offy = 0;
         if (Screen.width == 1440)
         {
-            uy = 400;
-            ut = 360;
+            offx = 400;
+            offy = 360;
         }
         else if (Screen.width == 1080)
         {
-            uy = 300;
-            ut = 260;
+            offx = 300;
+            offy = 260;
         }
         if (item.transform.position.x <= Screen.width / 2)
         {
-            jhy = new Vector3(Input.mousePosition.x + uy, Input.mousePosition.y - ut, Input.mousePosition.z);
+            pos = new Vector3(Input.mousePosition.x + offx, Input.mousePosition.y - offy, Input.mousePosition.z);
         }
         else if (item.transform.position.x > Screen.width / 2)
         {
-            jhy = new Vector3(Input.mousePosition.x - uy, Input.mousePosition.y - ut, Input.mousePosition.z);
+            pos = new Vector3(Input.mousePosition.x - offx, Input.mousePosition.y - offy, Input.mousePosition.z);
         }
         Box.SetActive(true);
         for (int i = 0; i < Box.transform.GetChild(1).childCount; i++)
         {
             Box.transform.GetChild(1).GetChild(i).gameObject.SetActive(false);
         }
-        Box.transform.GetChild(1).position = jhy;
+        Box.transform.GetChild(1).position = pos;
         if (WhatAction.Instance.MapKind == 0)
         {
             for (int i = 0; i < 3; i++)
