@@ -75,8 +75,8 @@ public partial class Cards : MonoBehaviour
     }//生命回复
     public void CheatItem()//道具拉满
     {
-        int WHAT = ShowUI.Instance.WhatItem(GameObject.Find("Canvas/Cheat").transform.GetChild(0).GetComponent<InputField>().text);
-        m_item[WHAT].m_num++;
+        int whatitem = ShowUI.Instance.WhatItem(GameObject.Find("Canvas/Cheat").transform.GetChild(0).GetComponent<InputField>().text);
+        m_item[whatitem].m_num++;
     }
     private void Update()
     {
@@ -256,7 +256,7 @@ public partial class Cards : MonoBehaviour
             }
         }
     }
-    private void hahadelete(string a)//删除存档
+    private void DeleteSaveData(string a)//删除存档
     {
         PlayerPrefs.DeleteKey("savename" + a);
         PlayerPrefs.DeleteKey("saveyear" + a);
@@ -283,18 +283,18 @@ public partial class Cards : MonoBehaviour
     }
     public void DeleteSave()
     {
-        hahadelete(WhatAction.Instance.ItemName);
+        DeleteSaveData(WhatAction.Instance.ItemName);
     }//删除存档封装
     public void QuickSave()
     {
-        string CHANGE = SaveName.text;
+        string tem = SaveName.text;
         SaveName.text = "快速存档";
         SaveGame();
-        SaveName.text = CHANGE;
+        SaveName.text = tem;
     }//快速存档
     public void SaveGame()
     {
-        string abc = string.Empty;
+        string ss = string.Empty;
         if (SaveName.text == string.Empty)
         {
             InfoShow("请输入存档名！");//存档名为空，不存档
@@ -308,7 +308,7 @@ public partial class Cards : MonoBehaviour
         {
             InfoShow("快速存档成功！");
         }//显示提示，然后把存档名输入框的内容赋值于abc
-        abc = SaveName.text;
+        ss = SaveName.text;
         if (!PlayerPrefs.HasKey("savetimes"))//为空创建savetimes，读其存档次数
         {
             PlayerPrefs.SetInt("savetimes", 0);
@@ -318,10 +318,10 @@ public partial class Cards : MonoBehaviour
             PlayerPrefs.SetInt("savetimes", PlayerPrefs.GetInt("savetimes") + 1);
             for (int i = 0; i < PlayerPrefs.GetInt("savetimes") + 1; i++)
             {
-                if (abc == PlayerPrefs.GetString("savename" + i))
+                if (ss == PlayerPrefs.GetString("savename" + i))
                 {
                     InfoShow("已覆盖存档！");
-                    hahadelete(string.Empty + i);
+                    DeleteSaveData(string.Empty + i);
                 }
             }
         }//如果键为空，那就没有存档过(理所应当)，为空的话就创建一个条目赋值为0次，然后else是有赋值，为真
@@ -417,7 +417,7 @@ public partial class Cards : MonoBehaviour
             writers[i].Close();
         }//writers每个Json文件的writer类
 
-        PlayerPrefs.SetString("savename" + PlayerPrefs.GetInt("savetimes"), abc);
+        PlayerPrefs.SetString("savename" + PlayerPrefs.GetInt("savetimes"), ss);
         PlayerPrefs.SetInt("saveyear" + PlayerPrefs.GetInt("savetimes"), System.DateTime.Now.Year);
         PlayerPrefs.SetInt("savemonth" + PlayerPrefs.GetInt("savetimes"), System.DateTime.Now.Month);
         PlayerPrefs.SetInt("saveday" + PlayerPrefs.GetInt("savetimes"), System.DateTime.Now.Day);
@@ -806,7 +806,7 @@ public partial class Cards : MonoBehaviour
     public void RandomCards()//抽卡
     {
         int who = 0;//抽到的人物位置
-        bool piece = false;//是否抽到整张角色卡
+        bool have = false;//是否抽到整张角色卡
         List<int> white = new List<int>();
         List<int> lime = new List<int>();
         List<int> cyan = new List<int>();
@@ -844,7 +844,7 @@ public partial class Cards : MonoBehaviour
         switch (cardkind)//卡包类型
         {
             case 0://人物白卡包
-                if (number == 0) { who = white[Random.Range(0, white.Count)]; piece = true; }
+                if (number == 0) { who = white[Random.Range(0, white.Count)]; have = true; }
                 else if (number < 30) { who = lime[Random.Range(0, lime.Count)]; } else
                 { who = white[Random.Range(0, white.Count)]; }
                 break;
@@ -853,7 +853,7 @@ public partial class Cards : MonoBehaviour
                 {
                     if (Random.Range(0, 4) < 1) { who = lime[Random.Range(0, lime.Count)]; }
                     else { who = white[Random.Range(0, white.Count)]; }
-                    piece = true;
+                    have = true;
                 }
                 else if (number < 9)
                 {
@@ -875,16 +875,16 @@ public partial class Cards : MonoBehaviour
             case 2://人物金卡包
                 if (number < 2)
                 {
-                    int multihhh = Random.Range(0, 20);
-                    if (multihhh < 1)
+                    int tem = Random.Range(0, 20);
+                    if (tem < 1)
                     {
                         who = purple[Random.Range(0, purple.Count)];
                     }
-                    else if (multihhh < 3 && multihhh >= 1)
+                    else if (tem < 3 && tem >= 1)
                     {
                         who = cyan[Random.Range(0, cyan.Count)];
                     }
-                    else if (multihhh < 11 && multihhh >= 3)
+                    else if (tem < 11 && tem >= 3)
                     {
                         who = lime[Random.Range(0, lime.Count)];
                     }
@@ -892,7 +892,7 @@ public partial class Cards : MonoBehaviour
                     {
                         who = white[Random.Range(0, white.Count)];
                     }
-                    piece = true;
+                    have = true;
                 }
                 else if (number < 10)//概率较低的
                 {
@@ -961,25 +961,25 @@ public partial class Cards : MonoBehaviour
                     MaxPiece = 10;
                     break;
             }
-            int great = 0;
-            if (piece)
+            int money = 0;
+            if (have)
             {
                 if (m_character[who].piece >= MaxPiece)
                 {
                     if (m_character[who].m_rarity == "white" || m_character[who].m_rarity == "lime")
                     {
-                        great = 1000;
+                        money = 1000;
                     }
                     else if (m_character[who].m_rarity == "cyan" || m_character[who].m_rarity == "purple")
                     {
-                        great = 2000;
+                        money = 2000;
                     }
                     else
                     {
-                        great = 5000;
+                        money = 5000;
                     }
-                    MyMoney += great;
-                    InfoShow("已拥有人物，转化碎片获得" + great + "金钱");
+                    MyMoney += money;
+                    InfoShow("已拥有人物，转化碎片获得" + money + "金钱");
                 }
                 else
                 {
@@ -994,18 +994,18 @@ public partial class Cards : MonoBehaviour
                     m_character[who].piece = MaxPiece;
                     if (m_character[who].m_rarity == "white" || m_character[who].m_rarity == "lime")
                     {
-                        great = 100;
+                        money = 100;
                     }
                     else if (m_character[who].m_rarity == "cyan" || m_character[who].m_rarity == "purple")
                     {
-                        great = 200;
+                        money = 200;
                     }
                     else
                     {
-                        great = 500;
+                        money = 500;
                     }
-                    MyMoney += great;
-                    InfoShow("已拥有人物，转化碎片获得" + great + "金钱");
+                    MyMoney += money;
+                    InfoShow("已拥有人物，转化碎片获得" + money + "金钱");
                 }
                 else
                 {
@@ -1034,9 +1034,9 @@ public partial class Cards : MonoBehaviour
     }//下一张
     public void InfoShow(string a)
     {
-        GameObject aaa = (GameObject)Resources.Load("MessageInfo", typeof(GameObject));
-        GameObject info = GameObject.Instantiate(aaa, GameObject.Find("Canvas/Info").transform);
-        info.transform.GetChild(0).gameObject.GetComponent<Text>().text = a;
+        GameObject info = (GameObject)Resources.Load("MessageInfo", typeof(GameObject));
+        GameObject nInfo = GameObject.Instantiate(info, GameObject.Find("Canvas/Info").transform);
+        nInfo.transform.GetChild(0).gameObject.GetComponent<Text>().text = a;
     }
     
     

@@ -763,7 +763,7 @@ public class Cards : MonoBehaviour
             switch (_type)
             {
                 case "帽子":
-                    seed = new int[] { 1, 3, 4, 6 };//生命，魔力，防御，速度
+                    seed = new int[] { 1, 3, 4, 6 };//生命，体质，力量，防御力
                     break;
                 case "衣服":
                     seed = new int[] { 1, 2, 3, 6, 8 };
@@ -772,10 +772,10 @@ public class Cards : MonoBehaviour
                     seed = new int[] { 5, 6, 2, 4 };
                     break;
                 case "裤子":
-                    seed = new int[] { 1, 2, 3, 6 };//生命，魔力，体质，速度
+                    seed = new int[] { 1, 2, 3, 6 };//生命，内力，体质，防御力
                     break;
                 case "鞋":
-                    seed = new int[] { 2, 6, 7, 8 };//魔力，速度，力量，魅力
+                    seed = new int[] { 2, 6, 7, 8 };//内力，防御力，速度，魅力
                     break;
                 case "近战":
                 case "特殊":
@@ -923,16 +923,16 @@ public class Cards : MonoBehaviour
         for (i = 0; i < m_equipment.Count; i++)
         {
             print(m_equipment[i].ToString());
-            string num = string.Empty;
+            string kind = string.Empty;
             if (a <= 3)
             {
-                num = "装备";
+                kind = "装备";
             }
             else
             {
-                num = "武器";
+                kind = "武器";
             }
-            if (m_equipment[i].GetKind == num && m_equipment[i].m_limitlevel - 5 <= m_character[WhatAction.Instance.WHO].m_level && m_character[WhatAction.Instance.WHO].m_level <= m_equipment[i].m_limitlevel + 5)
+            if (m_equipment[i].GetKind == kind && m_equipment[i].m_limitlevel - 5 <= m_character[WhatAction.Instance.WHO].m_level && m_character[WhatAction.Instance.WHO].m_level <= m_equipment[i].m_limitlevel + 5)
             {
                 total.Add(i);
             }
@@ -1071,7 +1071,7 @@ public class Cards : MonoBehaviour
             switch (_type)
             {
                 case "帽子":
-                    seed = new int[] { 1, 3, 4, 6 };//生命，魔力，防御，速度
+                    seed = new int[] { 1, 3, 4, 6 };//生命，体质，力量，防御力
                     break;
                 case "衣服":
                     seed = new int[] { 1, 2, 3, 6, 8 };
@@ -1080,10 +1080,10 @@ public class Cards : MonoBehaviour
                     seed = new int[] { 5, 6, 2, 4 };
                     break;
                 case "裤子":
-                    seed = new int[] { 1, 2, 3, 6 };//生命，魔力，体质，速度
+                    seed = new int[] { 1, 2, 3, 6 };//生命，内力，体质，防御力
                     break;
                 case "鞋":
-                    seed = new int[] { 2, 6, 7, 8 };//魔力，速度，力量，魅力
+                    seed = new int[] { 2, 6, 7, 8 };//内力，防御力，速度，魅力
                     break;
                 case "近战":
                 case "特殊":
@@ -1464,25 +1464,25 @@ public class Cards : MonoBehaviour
                     break;
             }
 
-            int x = 0;
+            int money = 0;
             if (have)
             {
                 if (m_character[whatcard].piece >= needpiece)
                 {
                     if (m_character[whatcard].m_rarity == "white" || m_character[whatcard].m_rarity == "lime")
                     {
-                        x = 1000;
+                        money = 1000;
                     }
                     else if (m_character[whatcard].m_rarity == "cyan" || m_character[whatcard].m_rarity == "purple")
                     {
-                        x = 2000;
+                        money = 2000;
                     }
                     else
                     {
-                        x = 5000;
+                        money = 5000;
                     }
-                    MyMoney += x;
-                    InfoShow("已拥有人物，转化碎片获得" + x + "金钱");
+                    MyMoney += money;
+                    InfoShow("已拥有人物，转化碎片获得" + money + "金钱");
                 }
                 else
                 {
@@ -1498,18 +1498,18 @@ public class Cards : MonoBehaviour
                     m_character[whatcard].piece = needpiece;
                     if (m_character[whatcard].m_rarity == "white" || m_character[whatcard].m_rarity == "lime")
                     {
-                        x = 100;
+                        money = 100;
                     }
                     else if (m_character[whatcard].m_rarity == "cyan" || m_character[whatcard].m_rarity == "purple")
                     {
-                        x = 200;
+                        money = 200;
                     }
                     else
                     {
-                        x = 500;
+                        money = 500;
                     }
-                    MyMoney += x;
-                    InfoShow("已拥有人物，转化碎片获得" + x + "金钱");
+                    MyMoney += money;
+                    InfoShow("已拥有人物，转化碎片获得" + money + "金钱");
                 }
                 else
                 {
@@ -1542,7 +1542,7 @@ public class Cards : MonoBehaviour
 
     public void InfoShow(string a)
     {
-        GameObject info = (GameObject)Resources.Load<GameObject>("MessageInfo");
+        GameObject info = Resources.Load<GameObject>("MessageInfo");
         GameObject nInfo = Instantiate(info, GameObject.Find("Canvas/Info").transform);
         nInfo.transform.GetChild(0).gameObject.GetComponent<Text>().text = a;
     }
