@@ -42,29 +42,29 @@ public class CommonController : MonoBehaviour
             {
                 //读取存档
                 GameObject PrefabMission = (GameObject)Resources.Load("Mission", typeof(GameObject));
-                GameObject _List = Instantiate(PrefabMission, Load.transform.GetChild(1).GetChild(0));
-                _List.name = "" + i;
-                _List.transform.GetChild(0).GetComponent<Text>().text = "存档名：" + PlayerPrefs.GetString("savename" + i);
-                _List.transform.GetChild(1).GetComponent<Text>().text = "";
-                _List.transform.GetChild(2).GetComponent<Text>().text = "存档时间：" + PlayerPrefs.GetInt("saveyear" + i) +"/"+ PlayerPrefs.GetInt("savemonth" + i)
+                GameObject saverow = Instantiate(PrefabMission, Load.transform.GetChild(1).GetChild(0));
+                saverow.name = "" + i;
+                saverow.transform.GetChild(0).GetComponent<Text>().text = "存档名：" + PlayerPrefs.GetString("savename" + i);
+                saverow.transform.GetChild(1).GetComponent<Text>().text = "";
+                saverow.transform.GetChild(2).GetComponent<Text>().text = "存档时间：" + PlayerPrefs.GetInt("saveyear" + i) +"/"+ PlayerPrefs.GetInt("savemonth" + i)
                     + "/"+PlayerPrefs.GetInt("saveday" + i)+"/"+ PlayerPrefs.GetInt("savehour" + i)+"/"+ PlayerPrefs.GetInt("saveminute" + i);
-                _List.transform.GetChild(3).GetComponent<Text>().text = "游戏姓名：" + PlayerPrefs.GetString(PlayerPrefs.GetString("savename" + i) + "name");
-                _List.transform.GetChild(4).GetComponent<Text>().text = "金钱：" + PlayerPrefs.GetInt(PlayerPrefs.GetString("savename" + i) + "money");
+                saverow.transform.GetChild(3).GetComponent<Text>().text = "游戏姓名：" + PlayerPrefs.GetString(PlayerPrefs.GetString("savename" + i) + "name");
+                saverow.transform.GetChild(4).GetComponent<Text>().text = "金钱：" + PlayerPrefs.GetInt(PlayerPrefs.GetString("savename" + i) + "money");
                 //为UI添加载入游戏事件
-                _List.gameObject.GetComponent<Button>().onClick.AddListener(delegate ()
+                saverow.gameObject.GetComponent<Button>().onClick.AddListener(delegate ()
                 {
-                    LoadGame(_List.gameObject);
+                    LoadGame(saverow.gameObject);
                 });
             }
         }
     }
     //读取游戏
-    void LoadGame(GameObject gameObject)
+    void LoadGame(GameObject saverow)
     {
         //存储读取游戏选择
         PlayerPrefs.SetInt("isload", 1);
         //存储选择读取存档的名字
-        PlayerPrefs.SetString("load", gameObject.name);
+        PlayerPrefs.SetString("load", saverow.name);
         //切换场景
         SceneManager.LoadScene("MainGame");
     }

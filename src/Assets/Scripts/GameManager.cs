@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 
 public class GameManager : MonoBehaviour
 {
-    private static Dictionary<string, int> wo;
+    private static Dictionary<string, int> placeindex;
     //全局变量
     public static GameManager Instance;
     //所有功能面板
@@ -92,42 +92,42 @@ public class GameManager : MonoBehaviour
         }
     }
     //介绍地点
-    string Introduce(string transform)
+    string Introduce(string place)
     {
         string value = string.Empty;
-        if(transform!=null)
+        if(place!=null)
         {
-            if(wo==null)
+            if(placeindex==null)
             {
-                wo = new Dictionary<string, int>(23);
-                wo.Add("小东门",0);
-                wo.Add("火车餐厅",1);
-                wo.Add("樱园",2);
-                wo.Add("生鲜店",3);
-                wo.Add("松园",4);
-                wo.Add("文苑",5);
-                wo.Add("小餐车",6);
-                wo.Add("管理所",7);
-                wo.Add("建大书店",8);
-                wo.Add("建大超市",9);
-                wo.Add("梅园",10);
-                wo.Add("开水房",11);
-                wo.Add("篮球场",12);
-                wo.Add("天朝移动",13);
-                wo.Add("棒球场",14);
-                wo.Add("体育场",15);
-                wo.Add("北门",16);
-                wo.Add("万家隆",17);
-                wo.Add("雅苑",18);
-                wo.Add("科技楼",19);
-                wo.Add("逸夫楼",20);
-                wo.Add("博文楼",21);
-                wo.Add("外文楼",22);
+                placeindex = new Dictionary<string, int>(23);
+                placeindex.Add("小东门",0);
+                placeindex.Add("火车餐厅",1);
+                placeindex.Add("樱园",2);
+                placeindex.Add("生鲜店",3);
+                placeindex.Add("松园",4);
+                placeindex.Add("文苑",5);
+                placeindex.Add("小餐车",6);
+                placeindex.Add("管理所",7);
+                placeindex.Add("建大书店",8);
+                placeindex.Add("建大超市",9);
+                placeindex.Add("梅园",10);
+                placeindex.Add("开水房",11);
+                placeindex.Add("篮球场",12);
+                placeindex.Add("天朝移动",13);
+                placeindex.Add("棒球场",14);
+                placeindex.Add("体育场",15);
+                placeindex.Add("北门",16);
+                placeindex.Add("万家隆",17);
+                placeindex.Add("雅苑",18);
+                placeindex.Add("科技楼",19);
+                placeindex.Add("逸夫楼",20);
+                placeindex.Add("博文楼",21);
+                placeindex.Add("外文楼",22);
 
 
             }
             int nameNumber;
-            if(wo.TryGetValue(transform,out nameNumber))
+            if(placeindex.TryGetValue(place,out nameNumber))
             {
                 switch(nameNumber)
                 {
@@ -323,12 +323,12 @@ public class GameManager : MonoBehaviour
         print(Screen.width);
     }
     //开启故事书
-    public void BookContent(string number)
+    public void BookContent(string bookname)
     {
         WhatAction.Instance.MyBook.transform.GetChild(3).GetChild(0).GetComponent<Text>().text = string.Empty;
         booktext = string.Empty;
         bool ok=true;
-        switch(number)
+        switch(bookname)
         {
             case "微机室门锁密码":
                 {
@@ -356,7 +356,7 @@ public class GameManager : MonoBehaviour
         }
         if(ok)
         {
-            StartCoroutine(LoadBook(Application.streamingAssetsPath + "/"+number+".txt"));
+            StartCoroutine(LoadBook(Application.streamingAssetsPath + "/"+bookname+".txt"));
         }
         else
         WhatAction.Instance.MyBook.transform.GetChild(3).GetChild(0).GetComponent<Text>().text = booktext;
@@ -413,11 +413,9 @@ public class GameManager : MonoBehaviour
     //战力等级计算方法
     private float CalculateFight()
     {
-        float str=0;
-        str = Cards.Instance.m_character[WhatAction.Instance.WHO].GetLLimit / 2.5f + Cards.Instance.m_character[WhatAction.Instance.WHO].GetILimit / 2+
+        return Cards.Instance.m_character[WhatAction.Instance.WHO].GetLLimit / 2.5f + Cards.Instance.m_character[WhatAction.Instance.WHO].GetILimit / 2+
             Cards.Instance.m_character[WhatAction.Instance.WHO].GetAttack * 5.5f + Cards.Instance.m_character[WhatAction.Instance.WHO].GetDefense * 6.5f + 
             Cards.Instance.m_character[WhatAction.Instance.WHO].GetSpeed * 7.5f;
-        return str;
     }
     //消息显示方法
     public void ShowMessage(string ss)
