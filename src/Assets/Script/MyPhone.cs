@@ -85,9 +85,9 @@ public class MyPhone : MonoBehaviour
             Cards.Instance.InfoShow("金钱不足！");
         }
     }
-    IEnumerator DiDiArrive(float a)
+    IEnumerator DiDiArrive(float delay)
     {
-        yield return new WaitForSeconds(a);
+        yield return new WaitForSeconds(delay);
         if (diditime < 1)
         {
             GameManager.Instance.timess += 30;
@@ -116,21 +116,21 @@ public class MyPhone : MonoBehaviour
     {
         if (JD.transform.GetChild(1).GetComponent<InputField>().text != string.Empty)
         {
-            int a = -1;
+            int index = -1;
             for (int i = 0; i < Cards.Instance.m_item.Count; i++)
             {
                 if (Cards.Instance.m_item[i].m_name == JD.transform.GetChild(1).GetComponent<InputField>().text)
                 {
-                    a = i;
+                    index = i;
                 }
             }
-            if (a != -1)
+            if (index != -1)
             {
-                jdindex = a;
+                jdindex = index;
                 JD.transform.GetChild(10).gameObject.SetActive(true);
-                JD.transform.GetChild(10).GetChild(0).GetComponent<Text>().text = "名称：<color=" + Cards.Instance.m_item[a].m_rarity + ">" + Cards.Instance.m_item[a].m_name + "</color>";
-                JD.transform.GetChild(10).GetChild(1).GetComponent<Text>().text = "效果：" + Cards.Instance.m_item[a].m_effect;
-                JD.transform.GetChild(10).GetChild(2).GetComponent<Text>().text = "价格：" + Cards.Instance.m_item[a].m_price;
+                JD.transform.GetChild(10).GetChild(0).GetComponent<Text>().text = "名称：<color=" + Cards.Instance.m_item[index].m_rarity + ">" + Cards.Instance.m_item[index].m_name + "</color>";
+                JD.transform.GetChild(10).GetChild(1).GetComponent<Text>().text = "效果：" + Cards.Instance.m_item[index].m_effect;
+                JD.transform.GetChild(10).GetChild(2).GetComponent<Text>().text = "价格：" + Cards.Instance.m_item[index].m_price;
             }
             else
             {
@@ -196,8 +196,7 @@ public class MyPhone : MonoBehaviour
         rearr = ShuffleArray(rearr);
         for (int i = 0; i < rearr.Length; i++)
         {
-            GameObject pb = CardBack;
-            GameObject a = Instantiate(pb, Card.transform.GetChild(1));
+            GameObject a = Instantiate(CardBack, Card.transform.GetChild(1));
             a.name = string.Empty + rearr[i];
             a.transform.GetChild(0).GetComponent<Image>().sprite = cardsimage[int.Parse(a.name)];
             a.transform.GetChild(0).gameObject.SetActive(false);
@@ -227,7 +226,7 @@ public class MyPhone : MonoBehaviour
             return;
         }
         int trueimage = 0;
-        bool IsReset = false;
+        bool iscorrect = false;
         for (int i = 0; i < Card.transform.GetChild(1).childCount; i++)
         {
             if (Card.transform.GetChild(1).GetChild(i).GetChild(0).gameObject.activeInHierarchy && !cardclosing.Contains(Card.transform.GetChild(1).GetChild(i).gameObject))
@@ -238,12 +237,12 @@ public class MyPhone : MonoBehaviour
                     if (trueimage == 2)
                     {
                         cardresult++;
-                        IsReset = true;
+                        iscorrect = true;
                     }
                 }
             }
         }
-        if (!IsReset)
+        if (!iscorrect)
         {
             cardclosing.Add(a);
             StartCoroutine(CloseCard(a));
@@ -274,7 +273,7 @@ public class MyPhone : MonoBehaviour
             CardTime.text = "时间：" + cardtime + "s";
             if (cardtime > 0)
             {
-                cardtime -= (float)Time.deltaTime;
+                cardtime -= Time.deltaTime;
                 if (cardtime <= 0)
                 {
                     Cards.Instance.InfoShow("失败！");

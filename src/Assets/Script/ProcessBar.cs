@@ -4,9 +4,9 @@ using UnityEngine.UI;
 public class ProcessBar : MonoBehaviour
 {
     public float speed;
-    private float s;
+    private float time;
     private int num;
-    private string nextext = string.Empty;
+    private string basetext = string.Empty;
     private string numtext = "·";
     private void Start()
     {
@@ -15,14 +15,14 @@ public class ProcessBar : MonoBehaviour
     {
         if (this.gameObject.activeInHierarchy)
         {
-            if (nextext == string.Empty)
+            if (basetext == string.Empty)
             {
-                nextext = transform.GetChild(1).GetComponent<Text>().text;
+                basetext = transform.GetChild(1).GetComponent<Text>().text;
             }
-            transform.GetChild(1).GetComponent<Text>().text = nextext + numtext;
-            s += (float)Time.deltaTime;
+            transform.GetChild(1).GetComponent<Text>().text = basetext + numtext;
+            time += Time.deltaTime;
 
-            if (s > speed)
+            if (time > speed)
             {
                 if (num >= 5)
                 {
@@ -31,20 +31,20 @@ public class ProcessBar : MonoBehaviour
                 }
                 numtext += "·";
                 num++;
-                s = 0;
+                time = 0;
             }
 
 
             if (transform.GetChild(2).GetComponent<Slider>().value < transform.GetChild(2).GetComponent<Slider>().maxValue)
             {
-                transform.GetChild(2).GetComponent<Slider>().value += (float)Time.deltaTime;
+                transform.GetChild(2).GetComponent<Slider>().value += Time.deltaTime;
             }
             if (transform.GetChild(2).GetComponent<Slider>().value >= transform.GetChild(2).GetComponent<Slider>().maxValue)
             {
                 this.gameObject.SetActive(false);
-                s = 0;
+                time = 0;
                 num = 0;
-                nextext = string.Empty;
+                basetext = string.Empty;
                 numtext = "·";
             }
         }

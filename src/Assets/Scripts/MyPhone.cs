@@ -11,8 +11,7 @@ public partial class MyPhone : MonoBehaviour
     {
         Baidu.transform.GetChild(5).gameObject.SetActive(true);
         string str = string.Empty;
-        string str2 = Baidu.transform.GetChild(2).GetComponent<InputField>().text;
-        switch (str2)
+        switch (Baidu.transform.GetChild(2).GetComponent<InputField>().text)
         {
             case "游戏设定":
                 str = "稀有度：普通、优秀、精英、稀有、史诗、传说（white、lime、cyan、purple、red、orange）\n属性：生命、内力、体质、力量、攻击力、防御力、速度、魅力";
@@ -67,9 +66,9 @@ public partial class MyPhone : MonoBehaviour
             Cards.Instance.InfoShow("金钱不足！");
     }
 
-    IEnumerator DiDiArrive(float alpha)
+    IEnumerator DiDiArrive(float delay)
     {
-        yield return new WaitForSeconds(alpha);
+        yield return new WaitForSeconds(delay);
         if (diditime<1)
         {
             GameManager.Instance.timess += 30;
@@ -168,8 +167,7 @@ public partial class MyPhone : MonoBehaviour
 
         for (int j = 0; j < suijishu.Length; j++)
         {
-            GameObject s1 = CardBack;
-            GameObject g = Instantiate(s1, Card.transform.GetChild(1));
+            GameObject g = Instantiate(CardBack, Card.transform.GetChild(1));
             g.name = string.Empty + suijishu[j];
             g.transform.GetChild(0).GetComponent<Image>().sprite = cardsimage[int.Parse(g.name)];
             g.transform.GetChild(0).gameObject.SetActive(false);
@@ -181,13 +179,13 @@ public partial class MyPhone : MonoBehaviour
         if (ob.transform.GetChild(0).gameObject.activeInHierarchy)
             return;
         ob.transform.GetChild(0).gameObject.SetActive(true);
-        int iswho = 0;
+        int cardnum = 0;
         for (int i = 0; i < Card.transform.GetChild(1).childCount; i++)
         {
             if (Card.transform.GetChild(1).GetChild(i).GetChild(0).gameObject.activeInHierarchy && !cardclosing.Contains(Card.transform.GetChild(1).GetChild(i).gameObject))
-                iswho++;
+                cardnum++;
         }
-        if (iswho % 2 != 0)
+        if (cardnum % 2 != 0)
         {
             return;
         }

@@ -14,9 +14,9 @@ public partial class ProcessBar : MonoBehaviour
     {
         if(this.gameObject.activeInHierarchy)
         {
-            if(s1==string.Empty)
-            s1 = transform.GetChild(1).GetComponent<Text>().text;
-            transform.GetChild(1).GetComponent<Text>().text = s1 + text;
+            if(basetext==string.Empty)
+            basetext = transform.GetChild(1).GetComponent<Text>().text;
+            transform.GetChild(1).GetComponent<Text>().text = basetext + text;
             time += Time.deltaTime;
             if(time>speed)
             {
@@ -39,7 +39,7 @@ public partial class ProcessBar : MonoBehaviour
                 this.gameObject.SetActive(false);
                 time = 0;
                 num = 0;
-                s1 = string.Empty;
+                basetext = string.Empty;
                 text = "·";
             }
         }
