@@ -1691,10 +1691,10 @@ public partial class WhatAction : MonoBehaviour {
   /// 切磋
   /// </summary>
   public void PKAction() {
-    DataTransfer(Cards.Instance.m_npc[npcname].GetName);
-    Cards.Instance.InfoShow("开始战斗：" + Cards.Instance.m_npc[npcname].GetName);
-    if (Cards.Instance.m_npc[npcname].m_kind != "敌人") {
-      Cards.Instance.m_npc[npcname].m_feeling -= 5;
+    DataTransfer(Cards.Instance.m_npc[npcindex].GetName);
+    Cards.Instance.InfoShow("开始战斗：" + Cards.Instance.m_npc[npcindex].GetName);
+    if (Cards.Instance.m_npc[npcindex].m_kind != "敌人") {
+      Cards.Instance.m_npc[npcindex].m_feeling -= 5;
     }
     Battle.Instance.BattlePanel.SetActive(true);
     Battle.Instance.battlestate = Battle.BattleState.PREPARE;
@@ -1705,7 +1705,7 @@ public partial class WhatAction : MonoBehaviour {
   public void InteractAction() {
     PanelInteract.transform.GetChild(4).GetComponent<Text>().text = "NPC：" + Cards.Instance.m_npc[int.Parse(ItemName)].GetName;
     PanelInteract.transform.GetChild(5).GetComponent<Text>().text = "种类：" + Cards.Instance.m_npc[int.Parse(ItemName)].GetKind;
-    npcname = int.Parse(ItemName);
+    npcindex = int.Parse(ItemName);
     PanelInteract.SetActive(true);
   }
   /// <summary>
@@ -1759,14 +1759,14 @@ public partial class WhatAction : MonoBehaviour {
     /// 交易
     /// </summary>
     public void TradeAction() {
-    if (Cards.Instance.m_npc[npcname].m_feeling < -40) {
+    if (Cards.Instance.m_npc[npcindex].m_feeling < -40) {
       Cards.Instance.InfoShow("好感度过低，不能交易！");
       return;
     }
-    if (Cards.Instance.m_npc[npcname].GetKind == "商人") {
+    if (Cards.Instance.m_npc[npcindex].GetKind == "商人") {
       MapKind = 8;
       trades = new List<string>();
-      switch (Cards.Instance.m_npc[npcname].GetName) {
+      switch (Cards.Instance.m_npc[npcindex].GetName) {
         case "千层饼老板":
           trades.Add("千层饼");
           break;
@@ -1924,21 +1924,21 @@ public partial class WhatAction : MonoBehaviour {
       num = 5;
     }
     if (num == 0) {
-      Cards.Instance.InfoShow(Cards.Instance.m_npc[npcname].GetName + "对你的礼物不感兴趣。");
+      Cards.Instance.InfoShow(Cards.Instance.m_npc[npcindex].GetName + "对你的礼物不感兴趣。");
     } else {
-      Cards.Instance.m_npc[npcname].m_feeling += num;
-      Cards.Instance.InfoShow(Cards.Instance.m_npc[npcname].GetName + "好感度+" + num);
+      Cards.Instance.m_npc[npcindex].m_feeling += num;
+      Cards.Instance.InfoShow(Cards.Instance.m_npc[npcindex].GetName + "好感度+" + num);
     }
 
     ShowUI.Instance.CreateItem("礼物");
   }
   public void FriendAction() {
-    if (Cards.Instance.m_npc[npcname].GetKind == "商人" || Cards.Instance.m_npc[npcname].GetKind == "敌人" ||
-        Cards.Instance.m_npc[npcname].GetKind == "动物") {
-      Cards.Instance.InfoShow("无法与" + Cards.Instance.m_npc[npcname].GetKind + "交友");
+    if (Cards.Instance.m_npc[npcindex].GetKind == "商人" || Cards.Instance.m_npc[npcindex].GetKind == "敌人" ||
+        Cards.Instance.m_npc[npcindex].GetKind == "动物") {
+      Cards.Instance.InfoShow("无法与" + Cards.Instance.m_npc[npcindex].GetKind + "交友");
     } else {
-      PanelFriend.transform.GetChild(4).GetComponent<Text>().text = "NPC：" + Cards.Instance.m_npc[npcname].GetName;
-      PanelFriend.transform.GetChild(5).GetComponent<Text>().text = "好感度：" + Cards.Instance.m_npc[npcname].m_feeling;
+      PanelFriend.transform.GetChild(4).GetComponent<Text>().text = "NPC：" + Cards.Instance.m_npc[npcindex].GetName;
+      PanelFriend.transform.GetChild(5).GetComponent<Text>().text = "好感度：" + Cards.Instance.m_npc[npcindex].m_feeling;
       PanelFriend.SetActive(true);
     }
   }
@@ -1966,11 +1966,11 @@ public partial class WhatAction : MonoBehaviour {
 
       if (UnityEngine.Random.Range(0, 100) < prob) {
         Cards.Instance.m_item[ShowUI.Instance.WhatItem(ShowUI.Instance.it1)].GetNum += 1;
-        Cards.Instance.m_npc[npcname].itemnum1 -= 1;
+        Cards.Instance.m_npc[npcindex].itemnum1 -= 1;
         Cards.Instance.InfoShow("偷窃成功！");
       } else {
         Cards.Instance.InfoShow("偷窃失败！好感度-10");
-        Cards.Instance.m_npc[npcname].m_feeling -= 10;
+        Cards.Instance.m_npc[npcindex].m_feeling -= 10;
       }
     } else {
       if (Cards.Instance.m_item[ShowUI.Instance.WhatItem("作弊神器")].GetNum > 0) {
@@ -1983,25 +1983,25 @@ public partial class WhatAction : MonoBehaviour {
 
       if (UnityEngine.Random.Range(0, 100) < prob) {
         Cards.Instance.m_item[ShowUI.Instance.WhatItem(ShowUI.Instance.it2)].GetNum += 1;
-        Cards.Instance.m_npc[npcname].itemnum2 -= 1;
-        if (Cards.Instance.m_npc[npcname].itemnum2 == 0) {
-          Cards.Instance.m_npc[npcname].item2 = string.Empty;
+        Cards.Instance.m_npc[npcindex].itemnum2 -= 1;
+        if (Cards.Instance.m_npc[npcindex].itemnum2 == 0) {
+          Cards.Instance.m_npc[npcindex].item2 = string.Empty;
         }
         Cards.Instance.InfoShow("偷窃成功！");
       } else {
         Cards.Instance.InfoShow("偷窃失败！好感度-10");
-        Cards.Instance.m_npc[npcname].m_feeling -= 10;
+        Cards.Instance.m_npc[npcindex].m_feeling -= 10;
       }
     }
     ShowUI.Instance.CreateItem("物品");
   }
     private void GiveMission(string a,int c,int t,string e) {
-        if (Cards.Instance.m_npc[npcname].GetName == a) {
+        if (Cards.Instance.m_npc[npcindex].GetName == a) {
             CreateDialog(c, t, a, e);
         }
     }
     private void GiveTalk(string name,string dialog) { //赠送话题
-        if (Cards.Instance.m_npc[npcname].GetName == name) {
+        if (Cards.Instance.m_npc[npcindex].GetName == name) {
             CreateDialog(dialog);
         }
     }
@@ -2030,7 +2030,7 @@ public partial class WhatAction : MonoBehaviour {
   /// 对话
   /// </summary>
   public void TalkAction() {
-    if (Cards.Instance.m_npc[npcname].m_feeling < -20) {
+    if (Cards.Instance.m_npc[npcindex].m_feeling < -20) {
       Cards.Instance.InfoShow("好感度过低，不能对话！");
       return;
     }
@@ -2115,7 +2115,7 @@ public partial class WhatAction : MonoBehaviour {
       b.transform.GetChild(1).gameObject.name = "-2";
     }
     if (a == "额外0") {
-      switch (Cards.Instance.m_npc[npcname].GetName) {
+      switch (Cards.Instance.m_npc[npcindex].GetName) {
         case "刘玉琳":
           a = "刘玉琳，你每天都在画什么呢？";
           break;
@@ -2148,7 +2148,7 @@ public partial class WhatAction : MonoBehaviour {
     });
   }
   void CreateDialog(int s, int x, string a, string b) {
-    if (Cards.Instance.m_npc[npcname].GetName == a) {
+    if (Cards.Instance.m_npc[npcindex].GetName == a) {
       GameObject c = Instantiate((GameObject) Resources.Load("Dialogue", typeof(GameObject)),
         PanelDialogue.transform.GetChild(1));
       c.name = "" + s;
@@ -2173,11 +2173,11 @@ public partial class WhatAction : MonoBehaviour {
   void WhatDialog(GameObject a) {
     PanelDialogue.SetActive(false);
     if (a.transform.GetChild(1).gameObject.name == "-1") {
-      Flowchart.BroadcastFungusMessage(a.name + Cards.Instance.m_npc[npcname].GetName);
+      Flowchart.BroadcastFungusMessage(a.name + Cards.Instance.m_npc[npcindex].GetName);
     } else if (a.transform.GetChild(1).gameObject.name == "-2") {
       Flowchart.BroadcastFungusMessage(a.name);
     } else {
-      Flowchart.BroadcastFungusMessage(a.name + a.transform.GetChild(1).gameObject.name + Cards.Instance.m_npc[npcname].GetName);
+      Flowchart.BroadcastFungusMessage(a.name + a.transform.GetChild(1).gameObject.name + Cards.Instance.m_npc[npcindex].GetName);
     }
   }
   public void TestFungus(string name) {

@@ -676,28 +676,28 @@ public class ShowUI : MonoBehaviour
             {
                 Destroy(WhatAction.Instance.PanelSteal.transform.GetChild(1).GetChild(2).GetChild(1).GetChild(0).GetChild(i).gameObject);
             }
-            if (Cards.Instance.m_npc[WhatAction.Instance.npcname].itemnum1 != 0)
+            if (Cards.Instance.m_npc[WhatAction.Instance.npcindex].itemnum1 != 0)
             {
                 GameObject item = (GameObject)Resources.Load("Item", typeof(GameObject));
                 GameObject b = Instantiate(item, listpanel.transform.GetChild(1).GetChild(0));
                 b.name = "item1";
-                it1 = Cards.Instance.m_npc[WhatAction.Instance.npcname].item1;
-                b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item1), typeof(Sprite));
-                b.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item1)].GetRarity
-                    + ">" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item1)].GetName + "</color>";
-                b.transform.GetChild(2).GetComponent<Text>().text = string.Empty + Cards.Instance.m_npc[WhatAction.Instance.npcname].itemnum1;
+                it1 = Cards.Instance.m_npc[WhatAction.Instance.npcindex].item1;
+                b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcindex].item1), typeof(Sprite));
+                b.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcindex].item1)].GetRarity
+                    + ">" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcindex].item1)].GetName + "</color>";
+                b.transform.GetChild(2).GetComponent<Text>().text = string.Empty + Cards.Instance.m_npc[WhatAction.Instance.npcindex].itemnum1;
                 b.gameObject.GetComponent<Button>().onClick.AddListener(() => ShowBox(b.gameObject));
             }
-            if (Cards.Instance.m_npc[WhatAction.Instance.npcname].item2 != string.Empty)
+            if (Cards.Instance.m_npc[WhatAction.Instance.npcindex].item2 != string.Empty)
             {
                 GameObject item = (GameObject)Resources.Load("Item", typeof(GameObject));
                 GameObject b = Instantiate(item, listpanel.transform.GetChild(1).GetChild(0));
                 b.name = "item2";
-                it2 = Cards.Instance.m_npc[WhatAction.Instance.npcname].item2;
-                b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item2), typeof(Sprite));
-                b.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item2)].GetRarity
-                    + ">" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item2)].GetName + "</color>";
-                b.transform.GetChild(2).GetComponent<Text>().text = string.Empty + Cards.Instance.m_npc[WhatAction.Instance.npcname].itemnum2;
+                it2 = Cards.Instance.m_npc[WhatAction.Instance.npcindex].item2;
+                b.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcindex].item2), typeof(Sprite));
+                b.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcindex].item2)].GetRarity
+                    + ">" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcindex].item2)].GetName + "</color>";
+                b.transform.GetChild(2).GetComponent<Text>().text = string.Empty + Cards.Instance.m_npc[WhatAction.Instance.npcindex].itemnum2;
                 b.gameObject.GetComponent<Button>().onClick.AddListener(() => ShowBox(b.gameObject));
             }
         }

@@ -25,7 +25,7 @@ public class WhatAction : MonoBehaviour {
     public GameObject[] EquipPic;
     public GameObject ShowCard;
     public GameObject MyBook;
-    public int npcname;
+    public int npcindex;
     public List<string> trades;
 
     string[] petraritys = { "white", "lime", "cyan", "purple", "red", "orange" };
@@ -1767,11 +1767,11 @@ public class WhatAction : MonoBehaviour {
     }
     public void PKAction()
     {
-        DataTransfer(Cards.Instance.m_npc[npcname].GetName);
-        Cards.Instance.InfoShow("开始战斗：" + Cards.Instance.m_npc[npcname].GetName);
-        if (Cards.Instance.m_npc[npcname].m_kind != "敌人")
+        DataTransfer(Cards.Instance.m_npc[npcindex].GetName);
+        Cards.Instance.InfoShow("开始战斗：" + Cards.Instance.m_npc[npcindex].GetName);
+        if (Cards.Instance.m_npc[npcindex].m_kind != "敌人")
         {
-            Cards.Instance.m_npc[npcname].m_feeling -= 5;
+            Cards.Instance.m_npc[npcindex].m_feeling -= 5;
         }
         Battle.Instance.BattlePanel.SetActive(true);
         Battle.Instance.battlestate = Battle.BattleState.PREPARE;
@@ -1780,7 +1780,7 @@ public class WhatAction : MonoBehaviour {
     {
         PanelInteract.transform.GetChild(4).GetComponent<Text>().text = "NPC：" + Cards.Instance.m_npc[int.Parse(ItemName)].GetName;
         PanelInteract.transform.GetChild(5).GetComponent<Text>().text = "种类：" + Cards.Instance.m_npc[int.Parse(ItemName)].GetKind;
-        npcname = int.Parse(ItemName);
+        npcindex = int.Parse(ItemName);
 
         PanelInteract.SetActive(true);
     }
@@ -1838,16 +1838,16 @@ public class WhatAction : MonoBehaviour {
     }
     public void TradeAction()
     {
-        if(Cards.Instance.m_npc[npcname].m_feeling < -40)
+        if(Cards.Instance.m_npc[npcindex].m_feeling < -40)
         {
             Cards.Instance.InfoShow("好感度过低，不能交易！");
             return;
         }
-        if (Cards.Instance.m_npc[npcname].GetKind == "商人")
+        if (Cards.Instance.m_npc[npcindex].GetKind == "商人")
         {
             MapKind = 8;
             trades = new List<string>();
-            switch (Cards.Instance.m_npc[npcname].GetName)
+            switch (Cards.Instance.m_npc[npcindex].GetName)
             {
                 case "千层饼老板":
                     trades.Add("千层饼");
@@ -2009,7 +2009,7 @@ public class WhatAction : MonoBehaviour {
     {
         Cards.Instance.m_item[int.Parse(ItemName)].GetNum -= 1;
         int tmp = 0;
-        switch (Cards.Instance.m_npc[npcname].m_kind)
+        switch (Cards.Instance.m_npc[npcindex].m_kind)
         {
             case "同学":
                     break;
@@ -2020,25 +2020,25 @@ public class WhatAction : MonoBehaviour {
         }
         if (tmp == 0)
         {
-            Cards.Instance.InfoShow(Cards.Instance.m_npc[npcname].GetName + "对你的礼物不感兴趣。");
+            Cards.Instance.InfoShow(Cards.Instance.m_npc[npcindex].GetName + "对你的礼物不感兴趣。");
         }
         else
         {
-            Cards.Instance.m_npc[npcname].m_feeling += tmp;
-            Cards.Instance.InfoShow(Cards.Instance.m_npc[npcname].GetName + "好感度+" + tmp);
+            Cards.Instance.m_npc[npcindex].m_feeling += tmp;
+            Cards.Instance.InfoShow(Cards.Instance.m_npc[npcindex].GetName + "好感度+" + tmp);
         }
         ShowUI.Instance.CreateItem("礼物");
     }
     public void FriendAction()//交友
     {
-        if (Cards.Instance.m_npc[npcname].GetKind == "商人" || Cards.Instance.m_npc[npcname].GetKind == "敌人" || Cards.Instance.m_npc[npcname].GetKind == "动物")
+        if (Cards.Instance.m_npc[npcindex].GetKind == "商人" || Cards.Instance.m_npc[npcindex].GetKind == "敌人" || Cards.Instance.m_npc[npcindex].GetKind == "动物")
         {
-            Cards.Instance.InfoShow("无法与" + Cards.Instance.m_npc[npcname].GetKind + "交友");
+            Cards.Instance.InfoShow("无法与" + Cards.Instance.m_npc[npcindex].GetKind + "交友");
         }
         else
         {
-            PanelFriend.transform.GetChild(4).GetComponent<Text>().text = "NPC：" + Cards.Instance.m_npc[npcname].GetName;
-            PanelFriend.transform.GetChild(5).GetComponent<Text>().text = "好感度：" + Cards.Instance.m_npc[npcname].m_feeling;
+            PanelFriend.transform.GetChild(4).GetComponent<Text>().text = "NPC：" + Cards.Instance.m_npc[npcindex].GetName;
+            PanelFriend.transform.GetChild(5).GetComponent<Text>().text = "好感度：" + Cards.Instance.m_npc[npcindex].m_feeling;
             PanelFriend.SetActive(true);
         }
     }
@@ -2069,13 +2069,13 @@ public class WhatAction : MonoBehaviour {
             if (Random.Range(0, 100) < prob)
             {
                 Cards.Instance.m_item[ShowUI.Instance.WhatItem(ShowUI.Instance.it1)].GetNum += 1;
-                Cards.Instance.m_npc[npcname].itemnum1 -= 1;
+                Cards.Instance.m_npc[npcindex].itemnum1 -= 1;
                 Cards.Instance.InfoShow("偷窃成功！");
             }
             else
             {
                 Cards.Instance.InfoShow("偷窃失败！好感度-10");
-                Cards.Instance.m_npc[npcname].m_feeling -= 10;
+                Cards.Instance.m_npc[npcindex].m_feeling -= 10;
             }
         }
         else
@@ -2091,17 +2091,17 @@ public class WhatAction : MonoBehaviour {
             if (Random.Range(0, 100) < prob)
             {
                 Cards.Instance.m_item[ShowUI.Instance.WhatItem(ShowUI.Instance.it2)].GetNum += 1;
-                Cards.Instance.m_npc[npcname].itemnum2 -= 1;
-                if (Cards.Instance.m_npc[npcname].itemnum2 == 0)
+                Cards.Instance.m_npc[npcindex].itemnum2 -= 1;
+                if (Cards.Instance.m_npc[npcindex].itemnum2 == 0)
                 {
-                    Cards.Instance.m_npc[npcname].item2 = string.Empty;
+                    Cards.Instance.m_npc[npcindex].item2 = string.Empty;
                 }
                 Cards.Instance.InfoShow("偷窃成功！");
             }
             else
             {
                 Cards.Instance.InfoShow("偷窃失败！好感度-10");
-                Cards.Instance.m_npc[npcname].m_feeling -= 10;
+                Cards.Instance.m_npc[npcindex].m_feeling -= 10;
             }
         }
         ShowUI.Instance.CreateItem("物品");
@@ -2109,14 +2109,14 @@ public class WhatAction : MonoBehaviour {
     
     void GiveMission(string a, int b, int c, string e)
     {
-        if (Cards.Instance.m_npc[npcname].GetName == a)
+        if (Cards.Instance.m_npc[npcindex].GetName == a)
         {
             CreateDialog(b, c, a, e);
         }
     }
     void GiveTalk(string name, string dialog)
     {
-        if (Cards.Instance.m_npc[npcname].GetName == name)
+        if (Cards.Instance.m_npc[npcindex].GetName == name)
         {
             CreateDialog(dialog);
         }
@@ -2153,7 +2153,7 @@ public class WhatAction : MonoBehaviour {
 
     public void TalkAction()
     {
-        if (Cards.Instance.m_npc[npcname].m_feeling < -20)
+        if (Cards.Instance.m_npc[npcindex].m_feeling < -20)
         {
             Cards.Instance.InfoShow("好感度过低，不能对话！");
             return;
@@ -2251,7 +2251,7 @@ public class WhatAction : MonoBehaviour {
         }
         if(a == "额外0")
         {
-            switch (Cards.Instance.m_npc[npcname].GetName)
+            switch (Cards.Instance.m_npc[npcindex].GetName)
             {
                 case "刘玉琳":
                     a = "刘玉琳，你每天都在画什么呢？";
@@ -2287,7 +2287,7 @@ public class WhatAction : MonoBehaviour {
     }
     void CreateDialog(int s,int x,string a,string b)
     {
-        if (Cards.Instance.m_npc[npcname].GetName == a)
+        if (Cards.Instance.m_npc[npcindex].GetName == a)
         {
             GameObject di = Resources.Load("Dialogue", typeof(GameObject)) as GameObject;
             GameObject a1 = Instantiate(di, PanelDialogue.transform.GetChild(1));
@@ -2314,7 +2314,7 @@ public class WhatAction : MonoBehaviour {
         PanelDialogue.SetActive(false);
         if (a.transform.GetChild(1).gameObject.name == "-1")
         {
-            Flowchart.BroadcastFungusMessage(a.name + Cards.Instance.m_npc[npcname].GetName);
+            Flowchart.BroadcastFungusMessage(a.name + Cards.Instance.m_npc[npcindex].GetName);
         }
         else if (a.transform.GetChild(1).gameObject.name == "-2")
         {
@@ -2322,7 +2322,7 @@ public class WhatAction : MonoBehaviour {
         }
         else
         {
-            Flowchart.BroadcastFungusMessage(a.name + a.transform.GetChild(1).gameObject.name + Cards.Instance.m_npc[npcname].GetName);
+            Flowchart.BroadcastFungusMessage(a.name + a.transform.GetChild(1).gameObject.name + Cards.Instance.m_npc[npcindex].GetName);
         }
     }
     public void TestFungus(string a)

@@ -689,29 +689,29 @@ public partial class ShowUI : MonoBehaviour
             {
                 Destroy(WhatAction.Instance.PanelSteal.transform.GetChild(1).GetChild(2).GetChild(1).GetChild(0).GetChild(i).gameObject);
             }
-            if (Cards.Instance.m_npc[WhatAction.Instance.npcname].itemnum1 != 0)
+            if (Cards.Instance.m_npc[WhatAction.Instance.npcindex].itemnum1 != 0)
             {
                 GameObject prefab = (GameObject)Resources.Load("Item", typeof(GameObject));
                 GameObject entry = Instantiate(prefab, listpanel.transform.GetChild(1).GetChild(0));
                 entry.name = "item1";
-                it1 = Cards.Instance.m_npc[WhatAction.Instance.npcname].item1;
-                entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item1), typeof(Sprite));
-                entry.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item1)].GetRarity + ">" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item1)].GetName + "</color>";
-                entry.transform.GetChild(2).GetComponent<Text>().text = string.Empty + Cards.Instance.m_npc[WhatAction.Instance.npcname].itemnum1;
+                it1 = Cards.Instance.m_npc[WhatAction.Instance.npcindex].item1;
+                entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcindex].item1), typeof(Sprite));
+                entry.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcindex].item1)].GetRarity + ">" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcindex].item1)].GetName + "</color>";
+                entry.transform.GetChild(2).GetComponent<Text>().text = string.Empty + Cards.Instance.m_npc[WhatAction.Instance.npcindex].itemnum1;
                 entry.gameObject.GetComponent<Button>().onClick.AddListener(delegate
                 {
                     ShowBox(entry.gameObject);
                 });
             }
-            if (Cards.Instance.m_npc[WhatAction.Instance.npcname].item2 != string.Empty)
+            if (Cards.Instance.m_npc[WhatAction.Instance.npcindex].item2 != string.Empty)
             {
                 GameObject prefab = (GameObject)Resources.Load("Item", typeof(GameObject));
                 GameObject entry = Instantiate(prefab, listpanel.transform.GetChild(1).GetChild(0));
                 entry.name = "item2";
-                it2 = Cards.Instance.m_npc[WhatAction.Instance.npcname].item2;
-                entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item2), typeof(Sprite));
-                entry.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item2)].GetRarity + ">" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcname].item2)].GetName + "</color>";
-                entry.transform.GetChild(2).GetComponent<Text>().text = string.Empty + Cards.Instance.m_npc[WhatAction.Instance.npcname].itemnum2;
+                it2 = Cards.Instance.m_npc[WhatAction.Instance.npcindex].item2;
+                entry.transform.GetChild(0).gameObject.GetComponent<Image>().sprite = (Sprite)Resources.Load("Item" + WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcindex].item2), typeof(Sprite));
+                entry.transform.GetChild(1).GetComponent<Text>().text = "<color=" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcindex].item2)].GetRarity + ">" + Cards.Instance.m_item[WhatItem(Cards.Instance.m_npc[WhatAction.Instance.npcindex].item2)].GetName + "</color>";
+                entry.transform.GetChild(2).GetComponent<Text>().text = string.Empty + Cards.Instance.m_npc[WhatAction.Instance.npcindex].itemnum2;
                 entry.gameObject.GetComponent<Button>().onClick.AddListener(delegate
                 {
                     ShowBox(entry.gameObject);
