@@ -239,12 +239,10 @@ public class MyDialogue : MonoBehaviour
     
     public void CreateReward(string kind, string name, string rarity,int num)
     {
-        Button Reward;
         switch (kind)
         {
             case "装备":
-                Reward = RewardEquip;
-                Button Equip = Instantiate(Reward, RewardContent.transform);
+                Button Equip = Instantiate(RewardEquip, RewardContent.transform);
                 Equip.name = kind;
                 Equip.transform.GetChild(1).gameObject.name = name;
                 Equip.transform.GetChild(2).gameObject.name = rarity;
@@ -252,16 +250,14 @@ public class MyDialogue : MonoBehaviour
                 Equip.onClick.AddListener(() => { GiveReward(Equip.gameObject); });
                 break;
             case "金钱":
-                Reward = RewardMoney;
-                Button Money = Instantiate(Reward, RewardContent.transform);
+                Button Money = Instantiate(RewardMoney, RewardContent.transform);
                 Money.name = kind;
                 Money.transform.GetChild(1).gameObject.name = string.Empty + num;
                 Money.transform.GetChild(0).GetComponent<Text>().text = string.Empty + num;
                 Money.onClick.AddListener(() => { GiveReward(Money.gameObject); });
                 break;
             case "物品":
-                Reward = RewardItem;
-                Button Item = Instantiate(Reward, RewardContent.transform);
+                Button Item = Instantiate(RewardItem, RewardContent.transform);
                 Item.name = kind;
                 Item.transform.GetChild(1).gameObject.name = name;
                 Item.transform.GetChild(2).gameObject.name = string.Empty + num;
@@ -269,8 +265,7 @@ public class MyDialogue : MonoBehaviour
                 Item.onClick.AddListener(() => { GiveReward(Item.gameObject); });
                 break;
             case "好感":
-                Reward = RewardFeeling;
-                Button Feeling = Instantiate(Reward, RewardContent.transform);
+                Button Feeling = Instantiate(RewardFeeling, RewardContent.transform);
                 Feeling.name = kind;
                 Feeling.transform.GetChild(1).gameObject.name = name;
                 Feeling.transform.GetChild(2).gameObject.name = string.Empty + num;
@@ -278,8 +273,7 @@ public class MyDialogue : MonoBehaviour
                 Feeling.onClick.AddListener(() => { GiveReward(Feeling.gameObject); });
                 break;
             case "声望":
-                Reward = RewardFame;
-                Button Fame = Instantiate(Reward, RewardContent.transform);
+                Button Fame = Instantiate(RewardFame, RewardContent.transform);
                 Fame.name = kind;
                 Fame.transform.GetChild(1).gameObject.name = string.Empty + num;
                 Fame.transform.GetChild(0).GetComponent<Text>().text = string.Empty + num;
