@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public partial class IconPreview : MonoBehaviour {
+public class IconPreview : MonoBehaviour {
     public Sprite[] icons;
     GameObject icon;
     private void Awake()

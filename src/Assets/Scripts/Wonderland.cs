@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Fungus;
 using UnityEngine.EventSystems;
 
-public partial class Wonderland : MonoBehaviour
+public class Wonderland : MonoBehaviour
 {
     public static Wonderland Instance;
     public GameObject PanelWonderland;
