@@ -222,14 +222,6 @@ public partial class Cards : MonoBehaviour
                 InfoShow("你的声望提高了" + (value - _myfame) + "点");
             }
             _myfame = value;
-            if (_myfame >= 5000)
-            {
-                _myfame = 5000;
-            }
-            else if (_myfame < 0)
-            {
-                _myfame = 0;
-            }
         }
     }
     public int MyGood//正邪
